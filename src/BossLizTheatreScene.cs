@@ -1,0 +1,44 @@
+using System.Collections;
+using UnityEngine;
+
+public class BossLizTheatreScene : BossTheatreScene
+{
+    BossLizController bossLizController;
+
+    /// <summary>
+    /// Waits a single frame, so the trick finishes with no scene animation of its own.
+    /// </summary>
+    private IEnumerator HandleTrickActivatedDelegate()
+    {
+        yield return null;
+    }
+
+    protected override void SetBossController()
+    {
+        foreach (var actor in bossActors)
+        {
+            if (actor.BossController is BossLizController)
+            {
+                bossLizController = actor.BossController as BossLizController;
+                break;
+            }
+        }
+    }
+
+    protected override void InitializeBossLogic()
+    {
+        // With no Liz controller among the actors, TrickActivated is left unassigned.
+        if (bossLizController != null)
+        {
+            bossLizController.GetLogic<BossLizLogic>().TrickActivated = HandleTrickActivatedDelegate;
+        }
+    }
+
+    /// <summary>
+    /// BossLizLogic is the type parameter here, not the class of that name.
+    /// </summary>
+    protected override BossLizLogic GetBossLogic<BossLizLogic>()
+    {
+        return bossLizController.GetLogic<BossLizLogic>();
+    }
+}
