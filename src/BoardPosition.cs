@@ -1,0 +1,7 @@
+/// <summary>
+/// Where an entity stands on the board.
+/// </summary>
+public class BoardPosition : ECS.Component<BoardPosition>
+{
+    public Point Position;
+}

@@ -1,0 +1,2 @@
+// Stand-in for the Opencoding developer console, which src/ only imports.
+namespace Opencoding.Console { }
