@@ -7,7 +7,7 @@ using VelviNia.Foundation;
 using VelviNia.InventoryV2.Inventory;
 using UnityEngine;
 
-public class TournamentMapView : UIView, MapStreamer.IDataProvider, TournamentManager.IFlowProvider
+public class TournamentMapView : UIView, MapStreamer.IDataProvider, TournamentLogic.IFlowProvider
 {
 	public MapAvatarController Avatars { get; private set; }
 
@@ -162,7 +162,7 @@ public class TournamentMapView : UIView, MapStreamer.IDataProvider, TournamentMa
 
 	private const float RankingAnimationDuration = 750f;
 
-	IEnumerator TournamentManager.IFlowProvider.ShowTournamentEnded()
+	IEnumerator TournamentLogic.IFlowProvider.ShowTournamentEnded()
 	{
 		UIViewManager.Instance.CloseAll(this);
 		var tournamentEndedView = UIViewManager.Instance.ShowView<TournamentEndedView>();
@@ -192,7 +192,7 @@ public class TournamentMapView : UIView, MapStreamer.IDataProvider, TournamentMa
 		this.tournamentEndRank = this.Manager.GetCurrentRank();
 	}
 
-	IEnumerator TournamentManager.IFlowProvider.JoinNewTournament()
+	IEnumerator TournamentLogic.IFlowProvider.JoinNewTournament()
 	{
 		// Show rank select view and wait for join.
 		var selectVs = UIViewManager.Instance.ShowView<TournamentSelectView>();
@@ -207,7 +207,7 @@ public class TournamentMapView : UIView, MapStreamer.IDataProvider, TournamentMa
 		}
 	}
 
-	IEnumerator TournamentManager.IFlowProvider.ShowReward(TournamentPrizeConfig prizeGiven)
+	IEnumerator TournamentLogic.IFlowProvider.ShowReward(TournamentPrizeConfig prizeGiven)
 	{
 		// Find out which place/tier/something you placed at.
 		var rankPrizes = this.Manager.GetRewardsForTournamentRank(this.tournamentEndRank);

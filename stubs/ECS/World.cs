@@ -133,3 +133,14 @@ namespace ECS
         }
     }
 }
+
+namespace ECS
+{
+    /// A kind of entity, such as a piece's colour.
+    public struct EntityType
+    {
+        public int Id;
+
+        public bool IsValid { get { return Id > 0; } }
+    }
+}

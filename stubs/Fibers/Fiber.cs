@@ -4,6 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+namespace Fibers.Extensions { }
+
 namespace Fibers
 {
     public enum FiberBucket { Frame, Manual }

@@ -16,7 +16,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized || !IsSerializedType(f.FieldType)) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !IsSerializedType(f.FieldType)) continue;
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) yield return f;
                 }
             }

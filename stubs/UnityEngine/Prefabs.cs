@@ -22,6 +22,17 @@ namespace UnityEngine
             return component;
         }
 
+        /// A blank asset that is no component, such as a sound or curve database.
+        public static object CreateAsset(Type type)
+        {
+            var asset = Activator.CreateInstance(type, true);
+            var owner = new GameObject(type.Name);
+            Fill(asset, type, owner, new HashSet<Type> { type });
+            var data = Resources.Load<TextAsset>("Prefabs/" + type.Name);
+            if (data != null) Apply(asset, JObject.Parse(data.text), owner);
+            return asset;
+        }
+
         public static T Create<T>(Transform parent = null) where T : Component
         {
             return (T)Create(typeof(T), parent);

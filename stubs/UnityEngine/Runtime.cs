@@ -67,6 +67,8 @@ namespace UnityEngine
         public string text;
     }
 
+    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+
     public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
 
     public static class SleepTimeout

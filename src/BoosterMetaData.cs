@@ -1,0 +1,13 @@
+public class BoosterMetaData : InventoryItemMetaData
+{
+    public string PreGameShopItemIdentifier;
+}
+
+public class GFTBoosterMetaData : BoosterMetaData
+{
+}
+
+public class TicketMetaData : InventoryItemMetaData
+{
+    public string IconSpriteName;
+}

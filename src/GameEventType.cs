@@ -1,0 +1,19 @@
+using System;
+
+public enum GameEventType
+{
+    ResetGame,
+    LevelStarted,
+    LevelCompleted,
+    LevelEnd,
+    [Obsolete]
+    HighscoreInLevel,
+    UserActionFinished,
+    GameActionFinished,
+    CascadeFinished,
+    TutorialStarted,
+    TutorialFinished,
+    KeySent,
+    LifeSent,
+    TournamentLifeSent
+}

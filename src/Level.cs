@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// A level's data: its moves, star thresholds, board and tutorial.
+/// </summary>
+public class Level
+{
+    public string name;
+    public bool showTutorialOnce;
+    public List<TutorialStep> tutorialSteps = new List<TutorialStep>();
+}
+
+public enum TutorialDismissType
+{
+    TapToContinue,
+    MakeSwap,
+    UseBooster
+}
+
+public enum TutorialFaceType
+{
+    Happy
+}
+
+public class TutorialStep
+{
+    public string title;
+    public string message;
+    public TutorialFaceType tutorialFaceType;
+    public TutorialDismissType dismissType;
+    public bool showCollectInfo;
+    public List<int> activeCells = new List<int>();
+    public int swapAIndex = -1;
+    public int swapBIndex = -1;
+    public InventoryItem boosterId;
+    public float additionalDelay;
+}

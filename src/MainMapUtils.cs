@@ -1,0 +1,12 @@
+using System;
+
+public static class MainMapUtils
+{
+    /// <summary>
+    /// Switches to the main map, focused on the farthest level the player may play.
+    /// </summary>
+    public static void LoadMainMapAtFarthestUnlockedLevel()
+    {
+        throw new NotImplementedException();
+    }
+}

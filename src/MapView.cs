@@ -1,0 +1,110 @@
+using System;
+using System.Collections;
+using Fibers;
+using UnityEngine;
+
+public abstract class MapViewBase : UIView
+{
+    /// <summary>
+    /// What a map shows when it opens: the level to focus, the level whose start view opens, and what was played before.
+    /// </summary>
+    public class MapViewInitData
+    {
+        public LevelProxy levelToFocus;
+        public LevelProxy levelToShowAtStartup;
+        public string lastLevelPlayedType;
+        public bool didProgress;
+
+        public MapViewInitData()
+        {
+        }
+
+        public MapViewInitData(LevelProxy levelToFocus, LevelProxy levelToShowAtStartup, string lastLevelPlayedType, bool didProgress)
+        {
+            this.levelToFocus = levelToFocus;
+            this.levelToShowAtStartup = levelToShowAtStartup;
+            this.lastLevelPlayedType = lastLevelPlayedType;
+            this.didProgress = didProgress;
+        }
+    }
+}
+
+/// <summary>
+/// A scrolling map of level dots with the player's avatar, which runs a startup sequence each time it appears.
+/// </summary>
+public abstract class MapView : MapViewBase
+{
+    [SerializeField] public MapStreamer mapStreamer;
+    [SerializeField] protected MapAvatarController mapAvatarController;
+    [SerializeField] private UIScrollablePanel scrollPanel;
+
+    protected LevelProxy levelToFocus;
+    protected LevelProxy levelToShowAtStartup;
+    protected string lastLevelPlayedType;
+    protected bool didProgress;
+    protected bool allLevelsCompleted;
+    protected Fiber startupSequenceFiber = new Fiber();
+
+    public UIScrollablePanel ScrollPanel { get { return scrollPanel; } }
+
+    public Camera ViewCamera { get { return UIViewManager.Instance.GetViewLayerWithView(this).ViewCamera; } }
+
+    protected abstract string LevelType { get; }
+
+    protected abstract LevelDatabaseCollection LevelDatabaseCollection { get; }
+
+    protected abstract MapStreamerCollection MapStreamerCollection { get; }
+
+    protected abstract LevelProxy FarthestUnlockedLevel { get; }
+
+    protected abstract LevelProxy FarthestCompletedLevel { get; }
+
+    protected abstract MapStreamer.IDataProvider GetMapStreamerDataProvider { get; }
+
+    protected abstract MapAvatarController.IDataRetriever GetMapAvatarDataRetriever();
+
+    protected abstract IEnumerator StartupSequence();
+
+    protected abstract void HandleScrollPanelClicked(MapDotBase mapDot);
+
+    protected abstract UIViewManager.UIViewState ShowNoMoreLivesView();
+
+    protected abstract IEnumerator ShowCrossPromotionView();
+
+    protected abstract UIViewManager.UIViewState ShowMapButtonView();
+
+    protected void RunStartupSequence()
+    {
+        throw new NotImplementedException();
+    }
+
+    protected IEnumerator MovePlayerAvatar(LevelProxy from, LevelProxy to)
+    {
+        throw new NotImplementedException();
+    }
+
+    public virtual void UpdateAll()
+    {
+        throw new NotImplementedException();
+    }
+
+    protected void UpdateAllAvatars()
+    {
+        throw new NotImplementedException();
+    }
+
+    protected void UpdateDots()
+    {
+        throw new NotImplementedException();
+    }
+
+    protected void OnFacebookLoginSync()
+    {
+        throw new NotImplementedException();
+    }
+
+    protected void RefocusCamera()
+    {
+        throw new NotImplementedException();
+    }
+}

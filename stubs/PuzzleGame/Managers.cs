@@ -1,0 +1,183 @@
+// Stand-in for the maker's puzzle-game managers: sessions, map popups, lives, leaderboards, achievements, stats and the smaller services that boot registers.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Fibers;
+using VelviNia.Foundation;
+
+namespace VelviNia.Foundation
+{
+    public class GameSessionManagerProvider
+    {
+    }
+
+    /// A session is a stretch of play; this stand-in starts one at boot.
+    public class GameSessionManager
+    {
+        public static GameSessionManager Instance { get; private set; }
+
+        public event Action NewSessionStarted;
+
+        public static GameSessionManager CreateInstance(GameSessionManagerProvider provider) { return Instance = new GameSessionManager(); }
+    }
+
+    /// Runs the popups that want to show on the map, one after another.
+    public class MapPopupManager
+    {
+        public interface IMapPopup
+        {
+            void TryShowPopup(int unlockedLevelIndex, PopupFlow popupFlow);
+        }
+
+        public interface IPopupManagerProvider
+        {
+            IEnumerator AnimateProgress();
+            PopupConfig PopupConfig { get; }
+        }
+
+        [Synetro.ConfigProvider("PopupConfig")]
+        public class PopupConfig
+        {
+        }
+
+        public class PopupFlow
+        {
+            internal readonly List<IEnumerator> popups = new List<IEnumerator>();
+
+            public void AddPopup(IEnumerator popup) { popups.Add(popup); }
+        }
+
+        public class PopupResult
+        {
+            public bool flowBroken;
+            public bool shouldShowLevelStartView;
+        }
+
+        private readonly List<IMapPopup> popupObjects = new List<IMapPopup>();
+
+        public static MapPopupManager Instance { get; private set; }
+
+        public PopupResult popupResult = new PopupResult();
+
+        public static MapPopupManager CreateInstance(GameSessionManager gameSessionManager) { return Instance = new MapPopupManager(); }
+
+        public void RegisterPopupObject(IMapPopup popup) { popupObjects.Add(popup); }
+
+        public IEnumerator Run(IPopupManagerProvider provider, bool wantLevelStartView, int unlockedLevelIndex)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void ConsumeNewSession()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
+
+public class LeaderboardManager
+{
+    public static LeaderboardManager Instance { get; private set; }
+
+    public event Action CachedCloudScoresChanged;
+
+    public static LeaderboardManager CreateInstance(CloudClient cloudClient) { return Instance = new LeaderboardManager(); }
+
+    public void SubmitScore(int points, int levelIndex) { throw new NotImplementedException(); }
+
+    public int GetNumberOfScores(int levelIndex) { throw new NotImplementedException(); }
+
+    public int GetPlacement(int levelIndex) { throw new NotImplementedException(); }
+}
+
+public class AchievementAsset
+{
+    public virtual bool AllowProgress(GameEvent e) { return true; }
+}
+
+public class AchievementsHelper
+{
+    public static void HandleMissionComplete(AchievementAsset achievement) { }
+}
+
+public class AchievementsManager
+{
+    public event Action<AchievementAsset> OnAchievementCompleted;
+
+    public AchievementsManager(GameEventManager gameEventManager, AchievementsHelper helper) { }
+}
+
+public class GameStatsManager
+{
+    public class PersistableState
+    {
+        public List<string> tutorialsSeen = new List<string>();
+
+        public bool HasTutorialBeenSeen(string levelName) { return tutorialsSeen.Contains(levelName); }
+    }
+}
+
+public class DailyQuestManagerProvider
+{
+}
+
+public class DailyQuestManager
+{
+    public static DailyQuestManager CreateInstance(DailyQuestManagerProvider provider, LevelDatabaseCollection levelDatabaseCollection) { return new DailyQuestManager(); }
+}
+
+[Synetro.ConfigProvider("DailyQuestConfig")]
+public class DailyQuestConfig
+{
+    [JsonSerializable("LevelRequiredForDailyQuests")]
+    public int LevelRequiredForDailyQuests { get; set; }
+}
+
+public class VipManager
+{
+    public static VipManager Instance { get; private set; }
+
+    public static VipManager CreateInstance() { return Instance = new VipManager(); }
+
+    public void UserBoughtVipSubscription() { throw new NotImplementedException(); }
+
+    /// VIP is a subscription, and nothing is ever paid for here.
+    public bool UserIsVip() { return false; }
+}
+
+[Synetro.ConfigProvider("VipProgramConfig")]
+public class VipProgramConfig
+{
+    [JsonSerializable("LevelRequiredForVip")]
+    public int LevelRequiredForVip { get; set; }
+}
+
+public class PublicUserSettings
+{
+    public bool UserIsVip;
+}
+
+public class LikeUsManager
+{
+    public static LikeUsManager CreateInstance(MainProgressionManager mainProgressionManager) { return new LikeUsManager(); }
+}
+
+public class BonusDropManager
+{
+    public static BonusDropManager CreateInstance() { return new BonusDropManager(); }
+}
+
+public class EffectPool
+{
+    public static EffectPool CreateInstance() { return new EffectPool(); }
+}
+
+public class SendLivesAtStartManager
+{
+}
+
+public static class LiveVersionSystemBuilder
+{
+    public static void Build(ConfigurationManager configurationManager, MapPopupManager mapPopupManager, UIViewManager uiViewManager, VelviNia.Foundation.IApplicationLifeCycleEvents events) { }
+}
+

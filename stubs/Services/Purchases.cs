@@ -1,0 +1,96 @@
+// Stand-in for in-app purchases and the shop: nothing is ever paid for.
+using System;
+using System.Collections.Generic;
+using VelviNia.Foundation;
+
+public class InAppPurchaseManagerBase
+{
+}
+
+public class InAppPurchaseManager : InAppPurchaseManagerBase
+{
+    public class PersistableState
+    {
+        public bool IsPayingUser;
+    }
+
+    public InAppPurchaseManager(DialogViewProvider dialogViewProvider, FacebookClient facebookClient, CloudClient cloudClient, ConfigurationManager configurationManager) { }
+}
+
+public class ShopItem
+{
+    public string Type;
+}
+
+public class ShopManagerInterface
+{
+}
+
+public class ShopManager
+{
+    public static ShopManager Instance { get; private set; }
+
+    public event Action<ShopItem> ShopItemBought;
+
+    public static ShopManager CreateInstance(ShopManagerInterface shopInterface, InAppPurchaseManager inAppPurchaseManager)
+    {
+        return Instance = new ShopManager();
+    }
+
+    public ShopItem GetShopItem(string identifier)
+    {
+        throw new NotImplementedException();
+    }
+}
+
+public class BuyShopItemView : UIView
+{
+    public enum Result { Success, Failed }
+
+    public class ViewParameters
+    {
+        public ShopItem ShopItem;
+        public bool IsTutorial;
+        public bool AnimateRewards;
+    }
+}
+
+public class SpecialOfferManagerProvider
+{
+    public SpecialOfferManagerProvider(AssetBundleManager assetBundleManager) { }
+}
+
+public class SpecialOffersManager : VelviNia.FeatureManager.Interfaces.IFeatureTypeHandler
+{
+    public SpecialOffersManager(SpecialOfferManagerProvider provider, InAppPurchaseManager inAppPurchaseManager, VelviNia.FeatureManager.FeatureManager featureManager, MapPopupManager mapPopupManager, UIViewManager uiViewManager, AssetBundleDownloader assetBundleDownloader) { }
+}
+
+public class PiggyBankProvider
+{
+    public PiggyBankProvider(Synetro.UserSettingsManager userSettingsManager, ConfigurationManager configurationManager, Synetro.InventoryManager inventoryManager, ShopManager shopManager, InAppPurchaseManager inAppPurchaseManager, UIViewManager uiViewManager, GameEventManager gameEventManager, BoosterManager boosterManager) { }
+}
+
+namespace VelviNia.PuzzleGame.PiggyBank
+{
+    public class PiggyBankManager
+    {
+        public PiggyBankManager(MainProgressionManager mainProgressionManager, PiggyBankProvider provider, UIViewManager uiViewManager, ShopManager shopManager, InAppPurchaseManager inAppPurchaseManager) { }
+    }
+}
+
+namespace VelviNia.PuzzleGame.PiggyBank.Popups
+{
+    public class PiggyBankFreeOpenPopup : MapPopupManager.IMapPopup
+    {
+        public PiggyBankFreeOpenPopup(PiggyBankManager manager) { }
+
+        public void TryShowPopup(int unlockedLevelIndex, MapPopupManager.PopupFlow popupFlow) { }
+    }
+
+    public class PiggyBankTutorialPopup : MapPopupManager.IMapPopup
+    {
+        public PiggyBankTutorialPopup(PiggyBankManager manager) { }
+
+        public void TryShowPopup(int unlockedLevelIndex, MapPopupManager.PopupFlow popupFlow) { }
+    }
+}
