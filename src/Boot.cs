@@ -93,8 +93,8 @@ public abstract class Boot : BootBase
 		HockeySDKCommon.init(ConstructCrashData);
 
 		// Each ShowProgress call advances the bar by one step and, unless LoadInstantly is true,
-		// yields a frame so the bar can redraw. BootNormal divides by 30 steps, so adding or
-		// removing calls here changes how full the bar gets before completion snaps it to 1.
+		// yields a frame so the bar can redraw. BootNormal divides by 31 steps, one per call here,
+		// so adding or removing calls here must change that count.
 		yield return ShowProgress();
 		AndroidRotationLockHelper.Initialize();
 		yield return ShowProgress();
@@ -179,6 +179,7 @@ public abstract class Boot : BootBase
 		yield return ShowProgress();
 
 		var oneSignalManager = repository.Register(new OneSignalManager(Constants.ONESIGNAL_APP_ID, Constants.GCM_SENDER_ID, cloudClient));
+		repository.Register(new AskForNotificationManager(new AskForNotificationProvider()));
 
 		yield return ShowProgress();
 

@@ -6,7 +6,7 @@ using VelviNia.AgeInfo;
 public class BootNormal : Boot
 {
 	private LoadingView loadingView;
-	private const int numLoadingSteps = 30;
+	private const int numLoadingSteps = 31;
 	private int loadingStepCounter;
 
 	protected override IEnumerator LoadingStarted()
@@ -21,7 +21,7 @@ public class BootNormal : Boot
 	protected override void LoadingProgress()
 	{
 		loadingStepCounter++;
-		// Each step fills 1/30, so step 15 gives 0.5. Past 30 calls the value goes above 1.
+		// Each step fills 1/31, one per ShowProgress call in Boot, so the last call fills the bar.
 		loadingView.ProgressBar.FillAmount = loadingStepCounter / (float)numLoadingSteps;
 	}
 

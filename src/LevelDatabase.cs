@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
+using UnityEngine;
 
 public interface ILevelDatabase
 {
@@ -7,13 +9,46 @@ public interface ILevelDatabase
 }
 
 /// <summary>
-/// The levels of one map, read from Resources/Levels/[map].json.
+/// The levels of one map, read from Resources/Levels/[map].json, and the player's accomplishments on them.
 /// </summary>
 public class LevelDatabase : ILevelDatabase
 {
-    public int NumberOfLevels { get { throw new NotImplementedException(); } }
+    /// <summary>
+    /// The best points of each completed level, per map.
+    /// </summary>
+    public class PersistableState
+    {
+        public Dictionary<string, List<int>> completedPoints = new Dictionary<string, List<int>>();
+    }
+
+    private List<Level> levels;
+    private MapIdentifier map;
+
+    public void Load(MapIdentifier map)
+    {
+        this.map = map;
+        levels = JsonConvert.DeserializeObject<List<Level>>(Resources.Load<TextAsset>("Levels/" + map.Name).text);
+    }
+
+    public int NumberOfLevels { get { return levels.Count; } }
 
     public int NumberOfAvailableLevels { get { return NumberOfLevels; } }
+
+    /// <summary>
+    /// The best points of each level completed so far, in level order.
+    /// </summary>
+    public List<int> CompletedPoints
+    {
+        get
+        {
+            var state = UserSettingsManager.Get<PersistableState>();
+            if (!state.completedPoints.TryGetValue(map.Name, out var points))
+            {
+                state.completedPoints[map.Name] = points = new List<int>();
+            }
+            return points;
+        }
+    }
 
     public LevelProxy GetLevel(int index)
     {
@@ -49,13 +84,23 @@ public struct MapIdentifier
 
 public class LevelDatabaseCollection
 {
+    private readonly Dictionary<string, LevelDatabase> databases = new Dictionary<string, LevelDatabase>();
+
     public LevelDatabaseCollection(AssetBundleManager assetBundleManager, SynetroAnalytics analytics)
     {
     }
 
-    public T GetLevelDatabase<T>(MapIdentifier map) where T : LevelDatabase
+    /// <summary>
+    /// Each map's database is loaded on first use.
+    /// </summary>
+    public T GetLevelDatabase<T>(MapIdentifier map) where T : LevelDatabase, new()
     {
-        throw new NotImplementedException();
+        if (!databases.TryGetValue(map.Name, out var database))
+        {
+            databases[map.Name] = database = new T();
+            database.Load(map);
+        }
+        return (T)database;
     }
 }
 

@@ -34,7 +34,7 @@ public struct LevelProxy
 
     public int[] StarThresholds { get { throw new NotImplementedException(); } }
 
-    public bool IsCompleted { get { throw new NotImplementedException(); } }
+    public bool IsCompleted { get { return IsValid && index < database.CompletedPoints.Count; } }
 
     public bool IsUnlocked { get { throw new NotImplementedException(); } }
 

@@ -1,5 +1,3 @@
-using System;
-
 public static class MainMapUtils
 {
     /// <summary>
@@ -7,6 +5,10 @@ public static class MainMapUtils
     /// </summary>
     public static void LoadMainMapAtFarthestUnlockedLevel()
     {
-        throw new NotImplementedException();
+        var initData = new MapViewBase.MapViewInitData
+        {
+            levelToFocus = MainProgressionManager.Instance.GetFarthestUnlockedLevelProxy()
+        };
+        UIViewManager.Instance.FadeAndSwitchView<MainMapView>(initData);
     }
 }

@@ -11,21 +11,32 @@ public class MainProgressionManager
 {
     public static MainProgressionManager Instance { get; private set; }
 
+    private readonly LevelDatabaseCollection levelDatabaseCollection;
+
+    private MainProgressionManager(LevelDatabaseCollection levelDatabaseCollection)
+    {
+        this.levelDatabaseCollection = levelDatabaseCollection;
+    }
+
     public static MainProgressionManager CreateInstance(GateManager gateManager, MainProgressionProvider provider, LevelDatabaseCollection levelDatabaseCollection)
     {
-        return Instance = new MainProgressionManager();
+        return Instance = new MainProgressionManager(levelDatabaseCollection);
     }
 
     public int MaxAvailableLevel { get { throw new NotImplementedException(); } }
 
     public MainLevelDatabase GetDatabase()
     {
-        throw new NotImplementedException();
+        return levelDatabaseCollection.GetLevelDatabase<MainLevelDatabase>((MapIdentifier)"Main");
     }
 
+    /// <summary>
+    /// The level after the last completed one, or the last level once all are completed.
+    /// </summary>
     public LevelProxy GetFarthestUnlockedLevelProxy()
     {
-        throw new NotImplementedException();
+        var database = GetDatabase();
+        return database.GetLevel(Math.Min(database.CompletedPoints.Count, database.NumberOfLevels - 1));
     }
 
     public LevelProxy GetFarthestCompletedLevelProxy()

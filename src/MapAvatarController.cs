@@ -57,9 +57,11 @@ public class MapAvatarControllerDataRetriever : MapAvatarController.IDataRetriev
 
 public class PlayerAvatarMapLocation : MonoBehaviour
 {
+    private MapAvatarController.IDataRetriever dataRetriever;
+
     public void Initialize(MapAvatarController.IDataRetriever dataRetriever)
     {
-        throw new NotImplementedException();
+        this.dataRetriever = dataRetriever;
     }
 
     public void UpdatePlayerAvatar()

@@ -73,9 +73,29 @@ public abstract class MapView : MapViewBase
 
     protected abstract UIViewManager.UIViewState ShowMapButtonView();
 
+    /// <summary>
+    /// An optional first parameter is the MapViewInitData the map opens with.
+    /// </summary>
+    protected override void ViewLoad(object[] parameters)
+    {
+        var initData = parameters.Length > 0 ? parameters[0] as MapViewInitData : null;
+        if (initData != null)
+        {
+            levelToFocus = initData.levelToFocus;
+            levelToShowAtStartup = initData.levelToShowAtStartup;
+            lastLevelPlayedType = initData.lastLevelPlayedType;
+            didProgress = initData.didProgress;
+        }
+    }
+
+    protected override void ViewDidAppear()
+    {
+        RunStartupSequence();
+    }
+
     protected void RunStartupSequence()
     {
-        throw new NotImplementedException();
+        startupSequenceFiber.Start(StartupSequence());
     }
 
     protected IEnumerator MovePlayerAvatar(LevelProxy from, LevelProxy to)

@@ -64,7 +64,14 @@ namespace Fibers
                 }
                 catch
                 {
-                    Terminate();
+                    try
+                    {
+                        Terminate();
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
                     throw;
                 }
                 if (!moved)

@@ -102,6 +102,12 @@ public class UIViewManager
         return Instance = new UIViewManager();
     }
 
+    /// The device's back button goes to the top view.
+    public void BackButtonPressed()
+    {
+        if (TopLayer != null) TopLayer.View.BackButton();
+    }
+
     /// Height over width.
     public float CurrentAspectRatio { get { return Screen.height / (float)Screen.width; } }
 

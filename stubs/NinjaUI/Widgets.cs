@@ -159,6 +159,16 @@ public class ButtonWithTitle : MonoBehaviour
 public class MessageBoxView : UIView
 {
     public enum ResultCode { ButtonA, ButtonB }
+
+    /// Parameters: title, message, then the titles of button A and, if any, button B.
+    protected override void ViewLoad(object[] parameters)
+    {
+        Debug.Log("[text] " + string.Join(" | ", parameters));
+    }
+
+    private void ButtonAClicked(UIEvent e) { Close(ResultCode.ButtonA); }
+
+    private void ButtonBClicked(UIEvent e) { Close(ResultCode.ButtonB); }
 }
 
 public class RewardGrid : MonoBehaviour

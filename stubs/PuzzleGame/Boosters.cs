@@ -9,8 +9,10 @@ public abstract class BoosterManagerBase<T> where T : BoosterManagerBase<T>, new
 
     public static T CreateInstance() { return Instance = new T(); }
 
+    /// The booster that unlocks when the level is unlocked; index -1 unlocks none.
     protected BoosterMetaData GetBoosterUnlockingAt(int levelIndex)
     {
+        if (levelIndex < 0) return null;
         throw new NotImplementedException();
     }
 

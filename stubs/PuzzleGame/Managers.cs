@@ -63,9 +63,14 @@ namespace VelviNia.Foundation
 
         public void RegisterPopupObject(IMapPopup popup) { popupObjects.Add(popup); }
 
+        /// Animates the progress to a newly unlocked level (index -1: none), then shows the popups that want to show, in turn.
         public IEnumerator Run(IPopupManagerProvider provider, bool wantLevelStartView, int unlockedLevelIndex)
         {
-            throw new NotImplementedException();
+            popupResult = new PopupResult { shouldShowLevelStartView = wantLevelStartView };
+            if (unlockedLevelIndex >= 0) yield return provider.AnimateProgress();
+            var flow = new PopupFlow();
+            foreach (var popup in popupObjects) popup.TryShowPopup(unlockedLevelIndex, flow);
+            foreach (var popup in flow.popups) yield return popup;
         }
 
         public void ConsumeNewSession()

@@ -61,8 +61,10 @@ namespace VelviNia.Foundation
             fiber.Step();
         }
 
+        /// Requests are blocked while loading; the game's registration undoes this block at its end.
         private IEnumerator Run()
         {
+            Synetro.RequestControl.isRequestsBlocked += true;
             yield return RegisterManagers(new ManagerRepository(), this);
             RegisterCloudSynchronizables();
             BootCompleted();

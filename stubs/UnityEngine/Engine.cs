@@ -8,6 +8,7 @@ namespace UnityEngine
     public static class Engine
     {
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
@@ -60,6 +61,7 @@ namespace UnityEngine
 
         internal static void Register(Component component)
         {
+            components.Add(component);
             if (component is MonoBehaviour mb) behaviours.Add(mb);
         }
 
@@ -123,6 +125,7 @@ namespace UnityEngine
                 behaviours.Remove(mb);
             }
             c.destroyed = true;
+            components.Remove(c);
             if (!(c is Transform)) c.gameObject.components.Remove(c);
         }
     }

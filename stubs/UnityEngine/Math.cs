@@ -258,9 +258,7 @@ namespace UnityEngine
     [Serializable]
     public class AnimationCurve
     {
-        public Keyframe[] keys;
-
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+        public Keyframe[] keys = new Keyframe[0];
 
         /// Hermite interpolation between the keys, clamped to the first and last.
         public float Evaluate(float time)

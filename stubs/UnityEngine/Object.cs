@@ -45,6 +45,12 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) { }
 
+        /// The active components of the type, oldest first.
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            return Engine.components.Where(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled)).ToArray();
+        }
+
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)Cloner.Clone(original);

@@ -107,7 +107,7 @@ namespace UnityEngine
 
         internal static void Log(string condition, string stackTrace, LogType type)
         {
-            Console.WriteLine(type == LogType.Log ? condition : type + ": " + condition);
+            Console.WriteLine(type == LogType.Log ? condition : type + ": " + condition + (type == LogType.Exception ? "\n" + stackTrace : ""));
             if (logMessageReceived != null) logMessageReceived(condition, stackTrace, type);
         }
     }
