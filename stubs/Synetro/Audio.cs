@@ -30,11 +30,9 @@ public class AudioManager
 {
     public static AudioManager Instance { get; private set; }
 
-    public SoundDefinition Music { get; private set; }
-
     public static AudioManager CreateInstance() { return Instance = new AudioManager(); }
 
-    public void SetMusic(SoundDefinition music, bool loop = true) { Music = music; }
+    public void SetMusic(SoundDefinition music, bool loop = true) { }
 
     public void PauseMusic(bool pause) { }
 }

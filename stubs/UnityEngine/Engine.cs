@@ -15,8 +15,6 @@ namespace UnityEngine
         /// Runs one frame of simulated time: Start, Update, LateUpdate, then the deferred destroys.
         public static void RunFrame()
         {
-            Time.frameCount++;
-            Time.time += Time.deltaTime;
             foreach (var b in behaviours.ToArray())
             {
                 if (!b.isActiveAndEnabled || !b.awoken) continue;

@@ -55,11 +55,6 @@ namespace UnityEngine
         {
             return (T)Cloner.Clone(original);
         }
-
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Clone(original);
-        }
     }
 
     public sealed class GameObject : Object
@@ -122,23 +117,6 @@ namespace UnityEngine
         {
             return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         }
-
-        public T[] GetComponents<T>()
-        {
-            return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            var own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (var child in transform.children)
-            {
-                var found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return default(T);
-        }
     }
 
     public class Component : Object
@@ -156,12 +134,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
     }
 
     public class Behaviour : Component

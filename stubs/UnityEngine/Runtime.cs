@@ -120,8 +120,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime = 1f / 60f;
-        public static float time;
-        public static int frameCount;
     }
 
     public static class Debug
