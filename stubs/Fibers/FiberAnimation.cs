@@ -37,16 +37,17 @@ namespace Fibers
             return Animate(duration, curve, t => transform.localScale = LerpNoClamp(from, to, t));
         }
 
-        /// Shakes around the start position with an amplitude falling to zero, then puts it back.
         public static IEnumerator ShakeDecreasingLocalPosition(Transform transform, float duration, float amplitude, float frequency, float delay = 0)
+        {
+            return Shake(transform, duration, amplitude, frequency, delay, new Vector3(1, 0.5f, 0));
+        }
+
+        /// Shakes along the axis around the start position with an amplitude falling to zero, then puts it back.
+        internal static IEnumerator Shake(Transform transform, float duration, float amplitude, float frequency, float delay, Vector3 axis)
         {
             yield return FiberHelper.Wait(delay);
             Vector3 start = transform.localPosition;
-            yield return Animate(duration, t =>
-            {
-                float offset = amplitude * (1 - t) * Mathf.Sin(2 * Mathf.PI * frequency * t * duration);
-                transform.localPosition = start + new Vector3(offset, offset * 0.5f, 0);
-            });
+            yield return Animate(duration, t => transform.localPosition = start + axis * (amplitude * (1 - t) * Mathf.Sin(2 * Mathf.PI * frequency * t * duration)));
             transform.localPosition = start;
         }
 
@@ -56,14 +57,14 @@ namespace Fibers
         }
     }
 
-    /// Shakes the current UI camera.
+    /// Shakes the current UI camera, sideways or up and down.
     public static class CameraShaker
     {
         public static IEnumerator ShakeDecreasing(float duration, float amplitude, float frequency, float delay = 0, bool horizontal = true)
         {
             var camera = UICamera.CurrentCamera;
             if (camera == null) return FiberHelper.Wait(delay + duration);
-            return FiberAnimation.ShakeDecreasingLocalPosition(camera.transform, duration, amplitude, frequency, delay);
+            return FiberAnimation.Shake(camera.transform, duration, amplitude, frequency, delay, horizontal ? Vector3.right : Vector3.up);
         }
     }
 }

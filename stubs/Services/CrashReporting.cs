@@ -7,7 +7,7 @@ namespace P31.Challenge.Logging { }
 
 public static class HockeySDKCommon
 {
-    public static string CrashFile { get { return Path.Combine(Application.persistentDataPath, "crash.json"); } }
+    internal static string CrashFile { get { return Path.Combine(Application.persistentDataPath, "crash.json"); } }
 
     public static void init(Func<string> crashData)
     {
