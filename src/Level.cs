@@ -6,6 +6,20 @@ using System.Collections.Generic;
 public class Level
 {
     public string name;
+    /// <summary>
+    /// "normal" or "gate".
+    /// </summary>
+    public string kind = "normal";
+    public int moves;
+    public int[] starThresholds = new int[3];
+    /// <summary>
+    /// The board's rows, top first: a letter is a piece of that colour, '*' a power piece, '.' no cell.
+    /// </summary>
+    public List<string> board = new List<string>();
+    /// <summary>
+    /// The colours that drop in from the top, taken in turn.
+    /// </summary>
+    public string refill = "";
     public bool showTutorialOnce;
     public List<TutorialStep> tutorialSteps = new List<TutorialStep>();
 }

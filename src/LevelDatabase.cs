@@ -54,13 +54,18 @@ public class LevelDatabase : ILevelDatabase
     {
         return new LevelProxy(this, index);
     }
+
+    public Level GetLevelAsset(int index)
+    {
+        return levels[index];
+    }
 }
 
 public class MainLevelDatabase : LevelDatabase
 {
     public void Save()
     {
-        throw new NotImplementedException();
+        UserSettingsManager.Instance.Save();
     }
 }
 

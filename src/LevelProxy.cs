@@ -30,17 +30,53 @@ public struct LevelProxy
 
     public LevelProxy PreviousLevel { get { return new LevelProxy(database, index - 1); } }
 
-    public LevelMetaData LevelMetaData { get { throw new NotImplementedException(); } }
+    public Level LevelAsset { get { return database.GetLevelAsset(index); } }
 
-    public int[] StarThresholds { get { throw new NotImplementedException(); } }
+    public LevelMetaData LevelMetaData
+    {
+        get { return LevelAsset.kind == "gate" ? (LevelMetaData)new GateMetaData() : new NormalLevelMetaData(); }
+    }
+
+    public int[] StarThresholds { get { return LevelAsset.starThresholds; } }
 
     public bool IsCompleted { get { return IsValid && index < database.CompletedPoints.Count; } }
 
-    public bool IsUnlocked { get { throw new NotImplementedException(); } }
+    /// <summary>
+    /// Levels are played in order: a level is unlocked once the one before it is completed.
+    /// </summary>
+    public bool IsUnlocked { get { return IsValid && index <= database.CompletedPoints.Count; } }
 
-    public void SaveSessionAccomplishment(int points, bool flag = true)
+    /// <summary>
+    /// The best points saved for the level, 0 while it is not completed.
+    /// </summary>
+    public int BestPoints { get { return IsCompleted ? database.CompletedPoints[index] : 0; } }
+
+    /// <summary>
+    /// How many of the three star thresholds the points reach.
+    /// </summary>
+    public int GetStars(int points)
     {
-        throw new NotImplementedException();
+        return Array.FindAll(StarThresholds, threshold => points >= threshold).Length;
+    }
+
+    /// <summary>
+    /// Keeps the best points of a completed level; completing the farthest unlocked level unlocks the next.
+    /// </summary>
+    public void SaveSessionAccomplishment(int points, bool saveNow = true)
+    {
+        var completed = database.CompletedPoints;
+        if (index < completed.Count)
+        {
+            completed[index] = Math.Max(completed[index], points);
+        }
+        else if (index == completed.Count)
+        {
+            completed.Add(points);
+        }
+        if (saveNow)
+        {
+            UserSettingsManager.Instance.Save();
+        }
     }
 
     public static bool operator ==(LevelProxy a, LevelProxy b)

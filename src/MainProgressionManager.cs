@@ -23,7 +23,7 @@ public class MainProgressionManager
         return Instance = new MainProgressionManager(levelDatabaseCollection);
     }
 
-    public int MaxAvailableLevel { get { throw new NotImplementedException(); } }
+    public int MaxAvailableLevel { get { return GetDatabase().NumberOfAvailableLevels; } }
 
     public MainLevelDatabase GetDatabase()
     {
@@ -39,9 +39,13 @@ public class MainProgressionManager
         return database.GetLevel(Math.Min(database.CompletedPoints.Count, database.NumberOfLevels - 1));
     }
 
+    /// <summary>
+    /// The last completed level, or the invalid level before the first completion.
+    /// </summary>
     public LevelProxy GetFarthestCompletedLevelProxy()
     {
-        throw new NotImplementedException();
+        var database = GetDatabase();
+        return database.CompletedPoints.Count > 0 ? database.GetLevel(database.CompletedPoints.Count - 1) : LevelProxy.Invalid;
     }
 
     public int GetFarthestUnlockedLevelIndex()
@@ -56,7 +60,7 @@ public class MainProgressionManager
 
     public void Save()
     {
-        throw new NotImplementedException();
+        GetDatabase().Save();
     }
 }
 
