@@ -13,7 +13,7 @@ public class BootTests
   ""LevelDatabase.PersistableState"": { ""completedPoints"": { ""Main"": [ 1500 ] } }
 }";
 
-    private static string NewSaveFolder()
+    internal static string NewSaveFolder()
     {
         var folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(folder);
@@ -21,7 +21,7 @@ public class BootTests
     }
 
     /// Runs the host on the save folder with the input lines and returns its trace, one entry a line.
-    private static string[] Host(string saveFolder, params string[] input)
+    internal static string[] Host(string saveFolder, params string[] input)
     {
         var start = new ProcessStartInfo("dotnet")
         {
@@ -41,7 +41,7 @@ public class BootTests
         }
     }
 
-    private static int IndexOf(string[] trace, string line)
+    internal static int IndexOf(string[] trace, string line)
     {
         int index = Array.IndexOf(trace, line);
         Assert.True(index >= 0, "missing from the trace: " + line + "\n" + string.Join("\n", trace));
