@@ -4,36 +4,69 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The tiles of the board shown by GameView.
+/// The tiles of the board shown by GameView, one on each cell, and which of them take taps.
 /// </summary>
 public class Board
 {
+    /// <summary>
+    /// The tiles that take taps; null when all do.
+    /// </summary>
+    private List<Tile> interactable;
+
+    public Board(Transform root, LevelSimulation simulation, Level level)
+    {
+        Tiles = new List<Tile>();
+        for (int row = 0; row < level.board.Count; row++)
+        {
+            for (int x = 0; x < level.board[row].Length; x++)
+            {
+                var location = new Point(x, level.board.Count - 1 - row);
+                if (!simulation.IsCell(location)) continue;
+                var tile = Prefabs.Create<Tile>(root);
+                tile.Location = location;
+                tile.Board = this;
+                tile.transform.localPosition = simulation.CameraSystem.LogicToVisual(location);
+                Tiles.Add(tile);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The tiles row by row, top row first.
+    /// </summary>
     public List<Tile> Tiles { get; private set; }
 
+    public event Action<Tile> TileClicked;
+
+    public Tile TileAt(Point location)
+    {
+        return Tiles.Find(t => t.Location == location);
+    }
+
+    public void Click(Tile tile)
+    {
+        if ((interactable == null || interactable.Contains(tile)) && TileClicked != null)
+        {
+            TileClicked(tile);
+        }
+    }
+
+    /// <summary>
+    /// Only the given tiles take taps, or, with interactable false, all but them.
+    /// </summary>
     public void SetInteractionMask(List<Tile> tiles, bool interactable)
     {
-        throw new NotImplementedException();
+        this.interactable = interactable ? new List<Tile>(tiles) : Tiles.FindAll(t => !tiles.Contains(t));
     }
 
     public void ClearInteractionMask()
     {
-        throw new NotImplementedException();
+        interactable = null;
     }
 
     public void MaskAllTiles()
     {
-        throw new NotImplementedException();
-    }
-}
-
-public class Tile : MonoBehaviour
-{
-    public Piece Piece;
-    public GameObject TrappedSprite;
-
-    public void FlashColor(Color color, float duration)
-    {
-        throw new NotImplementedException();
+        interactable = new List<Tile>();
     }
 }
 
@@ -55,14 +88,6 @@ public class ZSorter : MonoBehaviour
 public class NormalPiece : Piece
 {
     public ZSorter ZSorter;
-}
-
-public class PieceSpawner
-{
-    public void DespawnPiece(Piece piece)
-    {
-        throw new NotImplementedException();
-    }
 }
 
 public static class BoardStateLogger

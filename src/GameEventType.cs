@@ -15,5 +15,6 @@ public enum GameEventType
     TutorialFinished,
     KeySent,
     LifeSent,
-    TournamentLifeSent
+    TournamentLifeSent,
+    PieceCleared
 }

@@ -6,12 +6,24 @@ using UnityEngine;
 /// </summary>
 public class GameMenu : UIView
 {
+    [Serializable]
     public class ScoreBarView
     {
+        public StarsWidget Stars;
         public GameObject CollectBoxRow;
     }
 
-    public ScoreBarView ScoreBar { get { throw new NotImplementedException(); } }
+    [SerializeField] private ScoreBarView scoreBar;
+
+    public ScoreBarView ScoreBar { get { return scoreBar; } }
+
+    /// <summary>
+    /// The parameter is the GameLogic of the level played.
+    /// </summary>
+    protected override void ViewLoad(object[] parameters)
+    {
+        scoreBar.Stars.Initialize(((GameLogic)parameters[0]).Session);
+    }
 
     public BoosterButton GetBoosterButton(InventoryItem boosterId)
     {

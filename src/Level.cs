@@ -20,6 +20,10 @@ public class Level
     /// The colours that drop in from the top, taken in turn.
     /// </summary>
     public string refill = "";
+    /// <summary>
+    /// When set, a completed level skips turning its moves left into points.
+    /// </summary>
+    public bool disableAftermath;
     public bool showTutorialOnce;
     public List<TutorialStep> tutorialSteps = new List<TutorialStep>();
 }

@@ -102,14 +102,3 @@ public class TheatreActor : MonoBehaviour
         throw new NotImplementedException();
     }
 }
-
-/// <summary>
-/// The end of a level, when the remaining moves turn into bonus points.
-/// </summary>
-public static class Aftermath
-{
-    public static event Action<float> OnAftermathSkipped;
-    public static event Action OnAftermathEnded;
-
-    public static bool IsResolving { get; private set; }
-}

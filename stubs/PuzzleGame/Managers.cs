@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Fibers;
+using Newtonsoft.Json.Linq;
 using VelviNia.Foundation;
 
 namespace VelviNia.Foundation
@@ -80,23 +81,46 @@ namespace VelviNia.Foundation
     }
 }
 
+/// <summary>
+/// The player's own best score per level; friends' scores come from the cloud, which this stand-in never reaches.
+/// </summary>
 public class LeaderboardManager
 {
+    public class PersistableState
+    {
+        public Dictionary<int, int> scores = new Dictionary<int, int>();
+    }
+
     public static LeaderboardManager Instance { get; private set; }
 
     public event Action CachedCloudScoresChanged;
 
     public static LeaderboardManager CreateInstance(CloudClient cloudClient) { return Instance = new LeaderboardManager(); }
 
-    public void SubmitScore(int points, int levelIndex) { throw new NotImplementedException(); }
+    private static Dictionary<int, int> Scores { get { return Synetro.UserSettingsManager.Get<PersistableState>().scores; } }
 
-    public int GetNumberOfScores(int levelIndex) { throw new NotImplementedException(); }
+    public void SubmitScore(int points, int levelIndex)
+    {
+        if (!Scores.TryGetValue(levelIndex, out var best) || points > best) Scores[levelIndex] = points;
+    }
 
-    public int GetPlacement(int levelIndex) { throw new NotImplementedException(); }
+    public int GetNumberOfScores(int levelIndex) { return Scores.ContainsKey(levelIndex) ? 1 : 0; }
+
+    /// <summary>
+    /// With only the player's own score known, the player is first whenever there is a score.
+    /// </summary>
+    public int GetPlacement(int levelIndex) { return GetNumberOfScores(levelIndex); }
 }
 
+/// <summary>
+/// An achievement counts the amounts of one game event type that it allows, up to its target.
+/// </summary>
 public class AchievementAsset
 {
+    public string Id;
+    public GameEventType EventType;
+    public int Target;
+
     public virtual bool AllowProgress(GameEvent e) { return true; }
 }
 
@@ -105,11 +129,40 @@ public class AchievementsHelper
     public static void HandleMissionComplete(AchievementAsset achievement) { }
 }
 
+/// <summary>
+/// Counts each achievement's progress from the game events; the achievement assets are Resources/Achievements.json, each naming its class.
+/// </summary>
 public class AchievementsManager
 {
+    public class PersistableState
+    {
+        public Dictionary<string, int> progress = new Dictionary<string, int>();
+    }
+
+    private readonly List<AchievementAsset> achievements = new List<AchievementAsset>();
+
     public event Action<AchievementAsset> OnAchievementCompleted;
 
-    public AchievementsManager(GameEventManager gameEventManager, AchievementsHelper helper) { }
+    public AchievementsManager(GameEventManager gameEventManager, AchievementsHelper helper)
+    {
+        foreach (JObject data in JArray.Parse(UnityEngine.Resources.Load<UnityEngine.TextAsset>("Achievements").text))
+        {
+            achievements.Add((AchievementAsset)data.ToObject(typeof(AchievementAsset).Assembly.GetType((string)data["type"], true)));
+        }
+        gameEventManager.OnGameEvent += HandleGameEvent;
+    }
+
+    private void HandleGameEvent(GameEvent e)
+    {
+        var progress = Synetro.UserSettingsManager.Get<PersistableState>().progress;
+        foreach (var achievement in achievements)
+        {
+            progress.TryGetValue(achievement.Id, out var done);
+            if (achievement.EventType != e.type || done >= achievement.Target || !achievement.AllowProgress(e)) continue;
+            progress[achievement.Id] = done + e.amount;
+            if (done + e.amount >= achievement.Target && OnAchievementCompleted != null) OnAchievementCompleted(achievement);
+        }
+    }
 }
 
 public class GameStatsManager

@@ -44,7 +44,10 @@ public class CloudSynchronizer
 
     public CloudSynchronizer(Synetro.UserSettingsManager userSettingsManager, CloudClient cloudClient, FacebookClient facebookClient, UserSettingsBackupManager backupManager, ConfigurationManager configurationManager, AssetBundleManager assetBundleManager, LeaderboardManager leaderboardManager, VelviNia.FeatureManager.FeatureManager featureManager, Func<bool> isRequestsBlocked) { }
 
-    public void SyncCloud() { }
+    /// <summary>
+    /// The local half of a sync: the settings are written to the save; the cloud is out of reach.
+    /// </summary>
+    public void SyncCloud() { Synetro.UserSettingsManager.Instance.Save(); }
 }
 
 public class UserSettingsBackupManagerProvider
