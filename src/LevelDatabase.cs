@@ -30,6 +30,11 @@ public class LevelDatabase : ILevelDatabase
         levels = JsonConvert.DeserializeObject<List<Level>>(Resources.Load<TextAsset>("Levels/" + map.Name).text);
     }
 
+    /// <summary>
+    /// The map the levels were loaded for.
+    /// </summary>
+    public MapIdentifier Map { get { return map; } }
+
     public int NumberOfLevels { get { return levels.Count; } }
 
     public int NumberOfAvailableLevels { get { return NumberOfLevels; } }

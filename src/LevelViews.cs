@@ -41,10 +41,6 @@ public class GateUnlockedView : UIView
 {
 }
 
-public class MainMapButtonsView : UIView
-{
-}
-
 public class OneLifeChallengeMapView : UIView
 {
 }

@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using Fibers;
 using UnityEngine;
 
 /// <summary>
@@ -14,26 +16,49 @@ public class MapAvatarController : MonoBehaviour
     public interface IDataRetriever
     {
         List<IAvatarsInfoProvider> GetAvatarsList { get; }
+        Vector3 GetDotPosition(int dotIndex);
+        AnimationCurve GetMovementCurve { get; }
+        int GetFarthestUnlockedLevel { get; }
+        Transform GetAvatarRoot { get; }
     }
+
+    public MapAvatar playerAvatar;
+
+    private IDataRetriever dataRetriever;
 
     public void Initialize(IDataRetriever dataRetriever)
     {
-        throw new NotImplementedException();
+        this.dataRetriever = dataRetriever;
+        playerAvatar.transform.SetParent(dataRetriever.GetAvatarRoot, false);
     }
 
     public void UpdateAllAvatars()
     {
-        throw new NotImplementedException();
+        UpdatePlayerAvatar();
+        UpdateOtherAvatars();
     }
 
+    /// <summary>
+    /// Puts the player's avatar on the level's dot; -1 stands for the farthest unlocked level.
+    /// </summary>
     public void UpdatePlayerAvatar(int levelIndex = -1)
     {
-        throw new NotImplementedException();
+        playerAvatar.transform.localPosition = dataRetriever.GetDotPosition(levelIndex < 0 ? dataRetriever.GetFarthestUnlockedLevel : levelIndex);
     }
 
+    /// <summary>
+    /// Friends' avatars need a signed-in player, so there are none to place.
+    /// </summary>
     public void UpdateOtherAvatars()
     {
-        throw new NotImplementedException();
+    }
+
+    /// <summary>
+    /// Walks the player's avatar from one level's dot to another's along the movement curve.
+    /// </summary>
+    public IEnumerator MovePlayerAvatar(int fromLevelIndex, int toLevelIndex)
+    {
+        return FiberAnimation.MoveLocalTransform(playerAvatar.transform, dataRetriever.GetDotPosition(fromLevelIndex), dataRetriever.GetDotPosition(toLevelIndex), dataRetriever.GetMovementCurve);
     }
 }
 
@@ -43,30 +68,6 @@ public class MapAvatar : MonoBehaviour
     {
         FacebookClient FacebookClient { get; }
         string GetCloudDeviceId { get; }
-    }
-}
-
-public class MapAvatarControllerDataRetriever : MapAvatarController.IDataRetriever
-{
-    public MapAvatarControllerDataRetriever(MapStreamer mapStreamer, Func<int> farthestUnlockedLevel, bool canShowOtherAvatars)
-    {
-    }
-
-    public List<MapAvatarController.IAvatarsInfoProvider> GetAvatarsList { get { throw new NotImplementedException(); } }
-}
-
-public class PlayerAvatarMapLocation : MonoBehaviour
-{
-    private MapAvatarController.IDataRetriever dataRetriever;
-
-    public void Initialize(MapAvatarController.IDataRetriever dataRetriever)
-    {
-        this.dataRetriever = dataRetriever;
-    }
-
-    public void UpdatePlayerAvatar()
-    {
-        throw new NotImplementedException();
     }
 }
 

@@ -12,28 +12,21 @@ public abstract class MapDotBase : MonoBehaviour
 
     public abstract bool IsUnlocked { get; }
 
+    /// <summary>
+    /// The streamer that spawned the dot.
+    /// </summary>
+    public MapStreamer Streamer { get; set; }
+
     public abstract void Initialize();
 
     public abstract void UpdateUI();
-}
 
-public class LevelDot : MapDot
-{
-    protected override ILevelDatabase LevelContext { get { throw new NotImplementedException(); } }
-
-    protected override void UpdateUI(bool isGameRunning)
+    /// <summary>
+    /// The dot's UIButton calls this on a tap.
+    /// </summary>
+    private void Clicked(UIEvent e)
     {
-        throw new NotImplementedException();
-    }
-}
-
-public class GateDot : MapDot
-{
-    protected override ILevelDatabase LevelContext { get { throw new NotImplementedException(); } }
-
-    protected override void UpdateUI(bool isGameRunning)
-    {
-        throw new NotImplementedException();
+        Streamer.OnDotClicked(this);
     }
 }
 

@@ -75,7 +75,6 @@ public class MapPowerUpDoodad : MonoBehaviour
 		// The locked look is applied first, so the checks only need to switch to unlocked.
 		SetDefaultState();
 		DoMapViewEnteredCheck();
-		ToggleUnlockedStatus(true, false);
 	}
 	
 	void OnDestroy()

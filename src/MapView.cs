@@ -1,6 +1,6 @@
-using System;
 using System.Collections;
 using Fibers;
+using Synetro;
 using UnityEngine;
 
 public abstract class MapViewBase : UIView
@@ -88,8 +88,25 @@ public abstract class MapView : MapViewBase
         }
     }
 
+    /// <summary>
+    /// Spawns the map and puts the avatar on the farthest unlocked level, or on the level before it
+    /// when the map opens with progress to walk on, then focuses levelToFocus or else the avatar's level.
+    /// </summary>
+    protected override void ViewWillAppear()
+    {
+        LevelProxy farthest = FarthestUnlockedLevel;
+        allLevelsCompleted = FarthestCompletedLevel.IsValid && !FarthestCompletedLevel.NextLevel.IsValid;
+        mapStreamer.Initialize(farthest.RootDatabase.Map, MapStreamerCollection, GetMapStreamerDataProvider, GetMapAvatarDataRetriever());
+        // The crates go under the scroll root, so it moves with the dots.
+        ScrollPanel.ScrollRoot.SetParent(mapStreamer.transform, false);
+        mapAvatarController.Initialize(GetMapAvatarDataRetriever());
+        mapAvatarController.UpdatePlayerAvatar(didProgress && !allLevelsCompleted ? farthest.Index - 1 : -1);
+        mapStreamer.FocusCameraOnLevel(levelToFocus.IsValid ? levelToFocus.Index : farthest.Index);
+    }
+
     protected override void ViewDidAppear()
     {
+        ShowMapButtonView();
         RunStartupSequence();
     }
 
@@ -100,31 +117,52 @@ public abstract class MapView : MapViewBase
 
     protected IEnumerator MovePlayerAvatar(LevelProxy from, LevelProxy to)
     {
-        throw new NotImplementedException();
+        return mapAvatarController.MovePlayerAvatar(from.Index, to.Index);
     }
 
     public virtual void UpdateAll()
     {
-        throw new NotImplementedException();
+        UpdateDots();
+        UpdateAllAvatars();
     }
 
     protected void UpdateAllAvatars()
     {
-        throw new NotImplementedException();
+        mapAvatarController.UpdateAllAvatars();
     }
 
     protected void UpdateDots()
     {
-        throw new NotImplementedException();
+        mapStreamer.Dots.ForEach(dot => dot.UpdateUI());
     }
 
+    /// <summary>
+    /// The synced progress may have more levels to show.
+    /// </summary>
     protected void OnFacebookLoginSync()
     {
-        throw new NotImplementedException();
+        mapStreamer.ForceRespawn();
     }
 
     protected void RefocusCamera()
     {
-        throw new NotImplementedException();
+        mapStreamer.FocusCameraOnLevel(FarthestUnlockedLevel.Index);
+    }
+
+    /// <summary>
+    /// The lives button: the lives view, then, with still no lives, a cross-promotion.
+    /// </summary>
+    private void ButtonLivesClicked(UIEvent e)
+    {
+        FiberCtrl.Pool.Run(ShowLives());
+    }
+
+    private IEnumerator ShowLives()
+    {
+        yield return ShowNoMoreLivesView().WaitForClose();
+        if (InventoryManager.Instance.Lives <= 0)
+        {
+            yield return ShowCrossPromotionView();
+        }
     }
 }

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Fibers;
 using UnityEngine;
 
@@ -102,10 +103,11 @@ public class UIViewManager
         return Instance = new UIViewManager();
     }
 
-    /// The device's back button goes to the top view.
+    /// The device's back button goes to the topmost view whose class handles it.
     public void BackButtonPressed()
     {
-        if (TopLayer != null) TopLayer.View.BackButton();
+        var layer = layers.LastOrDefault(l => l.View.GetType().GetMethod("OnAndroidBackButton", BindingFlags.Instance | BindingFlags.NonPublic).DeclaringType != typeof(UIView));
+        if (layer != null) layer.View.BackButton();
     }
 
     /// Height over width.

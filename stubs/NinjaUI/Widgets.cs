@@ -14,6 +14,16 @@ public class UIButton : MonoBehaviour
     public GameObject receiver;
     public string methodName;
 
+    /// A tap: calls methodName on the receiver's component that has it; nothing while either is unset.
+    public void OnClick()
+    {
+        if (receiver == null || string.IsNullOrEmpty(methodName)) return;
+        foreach (var component in receiver.components)
+        {
+            if (Send(component, methodName)) return;
+        }
+    }
+
     /// Calls target's void method(UIEvent); false when it has none.
     public static bool Send(object target, string method)
     {

@@ -73,10 +73,8 @@ namespace VelviNia.Foundation
             foreach (var popup in flow.popups) yield return popup;
         }
 
-        public void ConsumeNewSession()
-        {
-            throw new NotImplementedException();
-        }
+        /// The new session's popups wait for the next run.
+        public void ConsumeNewSession() { }
     }
 }
 
@@ -126,9 +124,35 @@ public class DailyQuestManagerProvider
 {
 }
 
-public class DailyQuestManager
+/// A map popup: DailyQuestWelcomeView, once, when the farthest unlocked level reaches the one daily quests need.
+public class DailyQuestManager : MapPopupManager.IMapPopup
 {
-    public static DailyQuestManager CreateInstance(DailyQuestManagerProvider provider, LevelDatabaseCollection levelDatabaseCollection) { return new DailyQuestManager(); }
+    public class PersistableState
+    {
+        public bool welcomeShown;
+    }
+
+    public static DailyQuestManager CreateInstance(DailyQuestManagerProvider provider, LevelDatabaseCollection levelDatabaseCollection)
+    {
+        var manager = new DailyQuestManager();
+        MapPopupManager.Instance.RegisterPopupObject(manager);
+        return manager;
+    }
+
+    public void TryShowPopup(int unlockedLevelIndex, MapPopupManager.PopupFlow popupFlow)
+    {
+        if (!UserSettingsManager.Get<PersistableState>().welcomeShown && PlayerState.FarthestUnlockedLevelHumanNumber >= ConfigurationManager.Get<DailyQuestConfig>().LevelRequiredForDailyQuests)
+        {
+            popupFlow.AddPopup(ShowWelcome());
+        }
+    }
+
+    private IEnumerator ShowWelcome()
+    {
+        UserSettingsManager.Get<PersistableState>().welcomeShown = true;
+        UserSettingsManager.Instance.Save();
+        yield return UIViewManager.Instance.ShowView<DailyQuestWelcomeView>().WaitForClose();
+    }
 }
 
 [Synetro.ConfigProvider("DailyQuestConfig")]

@@ -79,8 +79,9 @@ public class CrossPromotionManager
         Instance = this;
     }
 
+    /// Shows no promotion: the config switches rewarded-video promotions off, and when on, none ever comes from the server out of reach.
     public IEnumerator ShowPopup(bool force, AdGroupContext context)
     {
-        yield break;
+        if (!ConfigurationManager.Get<VelviNia.CrossPromotion.Configuration.CrossPromotionRewardedVideosConfig>().Enabled) yield break;
     }
 }

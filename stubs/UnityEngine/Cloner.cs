@@ -80,7 +80,7 @@ namespace UnityEngine
 
         private static object CopyValue(object value, Dictionary<Object, Object> map)
         {
-            if (value == null) return null;
+            if (value == null || value is string) return value;
             if (value is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
             var type = value.GetType();
             if (value is Array array)

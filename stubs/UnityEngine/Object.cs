@@ -101,8 +101,13 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
+        /// Adds the component types it requires first, when missing.
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                if (GetComponent(required.type) == null) AddComponent(required.type);
+            }
             var component = (Component)Activator.CreateInstance(type, true);
             component.owner = this;
             components.Add(component);

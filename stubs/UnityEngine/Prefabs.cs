@@ -84,11 +84,20 @@ namespace UnityEngine
             return child;
         }
 
+        /// On a component, a name that is a component class adds that component, blank, to its object.
         private static void Apply(object target, JObject data, GameObject owner)
         {
             if (target is Component c) owner = c.gameObject;
             foreach (var property in data.Properties())
             {
+                var added = target is Component ? typeof(Prefabs).Assembly.GetType(property.Name) : null;
+                if (added != null)
+                {
+                    var component = owner.AddComponent(added);
+                    Fill(component, added, owner, new HashSet<Type> { added });
+                    Apply(component, (JObject)property.Value, owner);
+                    continue;
+                }
                 var field = Field(target.GetType(), property.Name);
                 field.SetValue(target, Value(field.FieldType, field.GetValue(target), property.Value, property.Name, owner));
             }
@@ -96,7 +105,7 @@ namespace UnityEngine
 
         private static object Value(Type type, object current, JToken token, string name, GameObject owner)
         {
-            if (token is JObject obj)
+            if (token is JObject obj && !type.IsValueType)
             {
                 var value = current ?? Blank(type, name, owner, new HashSet<Type>());
                 Apply(value, obj, owner);

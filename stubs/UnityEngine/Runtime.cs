@@ -163,6 +163,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
-        public RequireComponent(Type type) { }
+        internal readonly Type type;
+
+        public RequireComponent(Type type) { this.type = type; }
     }
 }

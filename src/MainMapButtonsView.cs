@@ -1,0 +1,10 @@
+/// <summary>
+/// The buttons over the main map.
+/// </summary>
+public class MainMapButtonsView : UIView
+{
+    private void ButtonFacebookClicked(UIEvent e)
+    {
+        UIViewManager.Instance.ShowView<PlayWithFriendsView>();
+    }
+}
