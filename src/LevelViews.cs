@@ -11,10 +11,6 @@ public class GateUnlockedView : UIView
 {
 }
 
-public class MainMapButtonsView : UIView
-{
-}
-
 public class OneLifeChallengeMapView : UIView
 {
 }
