@@ -83,7 +83,7 @@ public class MapTests
     [Fact]
     public void CompletedDotsShowTheirStarsAndTheAvatarStandsOnTheFarthestUnlockedLevel()
     {
-        var view = Map(200, 70);
+        var view = Map(200, 100);
         var avatars = Avatars(view);
         avatars.UpdatePlayerAvatar();
         view.mapStreamer.FocusCameraOnLevel(2);

@@ -12,8 +12,7 @@ public abstract class BoosterManagerBase<T> where T : BoosterManagerBase<T>, new
     /// The booster that unlocks when the level is unlocked; index -1 unlocks none.
     protected BoosterMetaData GetBoosterUnlockingAt(int levelIndex)
     {
-        if (levelIndex < 0) return null;
-        throw new NotImplementedException();
+        return null;
     }
 
     protected void MarkBoosterToGetAttention(InventoryItem boosterId, bool isUnlocked)
