@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using ECS;
@@ -41,6 +42,11 @@ public class GameLogic
     public BossRunner BossRunner { get; private set; }
 
     public PieceSpawner PieceSpawner { get; private set; }
+
+    /// <summary>
+    /// A booster took effect on the board: a pre-game power has no booster id.
+    /// </summary>
+    public event Action<BoosterPower.BoosterPowerParameters> BoosterUsed;
 
     private List<Entity> Pieces { get { return Simulation.World.Entities.FindAll(e => e.GetComponent<CellElement>() != null); } }
 
