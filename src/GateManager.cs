@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 public class GateManagerHelper
 {
@@ -9,6 +10,14 @@ public class GateManagerHelper
 /// </summary>
 public class GateManager
 {
+    /// <summary>
+    /// The level indices of the gates that got their key.
+    /// </summary>
+    public class PersistableState
+    {
+        public List<int> keys = new List<int>();
+    }
+
     public static GateManager Instance { get; private set; }
 
     public static GateManager CreateInstance(GateManagerHelper helper)
@@ -16,15 +25,35 @@ public class GateManager
         return Instance = new GateManager();
     }
 
-    public bool PlayerOnGate { get { throw new NotImplementedException(); } }
+    private List<int> Keys { get { return UserSettingsManager.Get<PersistableState>().keys; } }
 
-    public bool CurrentGateComplete { get { throw new NotImplementedException(); } }
+    /// <summary>
+    /// True while the player has reached a gate that is not open yet.
+    /// </summary>
+    public bool PlayerOnGate { get { return GetCurrentGate().IsValid && !CurrentGateComplete; } }
 
-    public LevelProxy CurrentGateLevel { get { throw new NotImplementedException(); } }
+    /// <summary>
+    /// A gate opens with one key, which beating its gate level gives.
+    /// </summary>
+    public bool CurrentGateComplete { get { return Keys.Contains(GetCurrentGate().Index); } }
 
+    /// <summary>
+    /// A gate has one gate level: its own.
+    /// </summary>
+    public LevelProxy CurrentGateLevel { get { return GetCurrentGate(); } }
+
+    /// <summary>
+    /// The last gate level at or before the farthest unlocked level, so an opened gate stays current
+    /// until the player reaches the next one; the invalid level before the first gate.
+    /// </summary>
     public LevelProxy GetCurrentGate()
     {
-        throw new NotImplementedException();
+        var level = MainProgressionManager.Instance.GetFarthestUnlockedLevelProxy();
+        while (level.IsValid && !(level.LevelMetaData is GateMetaData))
+        {
+            level = level.PreviousLevel;
+        }
+        return level;
     }
 
     public bool IsUserAlreadyAGateKeyGiver(string facebookId)
@@ -34,16 +63,20 @@ public class GateManager
 
     public void AddKey()
     {
-        throw new NotImplementedException();
+        Keys.Add(GetCurrentGate().Index);
     }
 
+    /// <summary>
+    /// Gates open by keys alone: no timer runs.
+    /// </summary>
     public void ResetTimer()
     {
-        throw new NotImplementedException();
     }
 
+    /// <summary>
+    /// The current gate follows the progress on each read: nothing to update.
+    /// </summary>
     public void UpdateGate()
     {
-        throw new NotImplementedException();
     }
 }
