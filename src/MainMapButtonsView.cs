@@ -7,4 +7,9 @@ public class MainMapButtonsView : UIView
     {
         UIViewManager.Instance.ShowView<PlayWithFriendsView>();
     }
+
+    private void ButtonOneLifeChallengeClicked(UIEvent e)
+    {
+        UIViewManager.Instance.FadeAndSwitchView<OneLifeChallengeMapView>();
+    }
 }
