@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -38,15 +37,4 @@ public class LevelVisuals
     }
 
     public LevelResultVisuals levelResultVisuals;
-}
-
-/// <summary>
-/// The page turn between the intro's scenes.
-/// </summary>
-public class PageCurl : MonoBehaviour
-{
-    public IEnumerator AnimationLogic(bool reverse, bool instant)
-    {
-        throw new NotImplementedException();
-    }
 }

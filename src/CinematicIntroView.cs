@@ -197,6 +197,7 @@ public class CinematicIntroView : UIView
 
     void SkipIntroClicked(UIEvent e)
     {
+        JumpToGameplay();
     }
 
     private void JumpToGameplay()

@@ -1,20 +1,11 @@
-using System;
-using System.Collections;
-
 /// <summary>
-/// The first-time experience: the first level, played under the cinematic intro.
+/// The first-time experience: the first level, played under the cinematic intro without a start
+/// view, then the map as after any completed level.
 /// </summary>
-public class FirstTimeFlow : Flow
+public class FirstTimeFlow : NormalLevelFlow
 {
-    private LevelProxy firstLevel;
-
     public FirstTimeFlow(LevelProxy firstLevel)
+      : base(firstLevel, true)
     {
-        this.firstLevel = firstLevel;
-    }
-
-    protected override IEnumerator Logic()
-    {
-        throw new NotImplementedException();
     }
 }

@@ -13,6 +13,10 @@ public class GameMenu : UIView
         public GameObject CollectBoxRow;
     }
 
+    /// <summary>
+    /// The view's child 0: the theatre's cameras, without and with the safe area, as its children.
+    /// </summary>
+    [SerializeField] private Animation cameraAnimation;
     [SerializeField] private ScoreBarView scoreBar;
 
     public ScoreBarView ScoreBar { get { return scoreBar; } }
@@ -23,6 +27,8 @@ public class GameMenu : UIView
     protected override void ViewLoad(object[] parameters)
     {
         scoreBar.Stars.Initialize(((GameLogic)parameters[0]).Session);
+        new GameObject("Camera", typeof(Camera)).transform.SetParent(cameraAnimation.transform, false);
+        new GameObject("CameraSafeArea", typeof(Camera)).transform.SetParent(cameraAnimation.transform, false);
     }
 
     public BoosterButton GetBoosterButton(InventoryItem boosterId)

@@ -46,6 +46,10 @@ public class GameView : UIView
     protected override void ViewWillAppear()
     {
         gameMenu = UIViewManager.Instance.ShowView<GameMenu>(gameLogic).View;
+        // The layer's child 2 holds the tutorial object at its child 0.
+        var overlay = new GameObject("Overlay").transform;
+        overlay.SetParent(transform.parent, false);
+        new GameObject("Tutorial").transform.SetParent(overlay, false);
     }
 
     protected override void ViewWillDisappear()
@@ -68,7 +72,11 @@ public class GameView : UIView
     public void Resume()
     {
         paused = false;
-        AudioManager.Instance.SetMusic(SingletonAsset<SoundDatabase>.Instance.GameplayMusic);
+        // Under the first-time intro, the intro's music plays until it hands over to the game.
+        if (!FTUEManager.Instance.IsRunning)
+        {
+            AudioManager.Instance.SetMusic(SingletonAsset<SoundDatabase>.Instance.GameplayMusic);
+        }
         if (parameters.OnGameViewUIReady != null)
         {
             playFiber.Start(parameters.OnGameViewUIReady(gameLogic));

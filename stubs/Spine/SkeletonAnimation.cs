@@ -103,6 +103,8 @@ public class SkeletonAnimation : MonoBehaviour
     public float timeScale = 1;
     public float animationDuration;
     public List<string> animationNames = new List<string>();
+    [SerializeField] private string _animationName;
+    public bool loop;
 
     public Spine.AnimationState state = new Spine.AnimationState();
     public Skeleton skeleton = new Skeleton();
@@ -117,6 +119,8 @@ public class SkeletonAnimation : MonoBehaviour
     private void Awake()
     {
         animationNames.ForEach(n => skeleton.Data.Animations.Add(new AnimationInfo { Name = n }));
+        // The animation set in the inspector starts with the skeleton.
+        if (!string.IsNullOrEmpty(_animationName)) state.SetAnimation(0, _animationName, loop);
     }
 
     private void Update()

@@ -1,4 +1,4 @@
-// Stand-in for the maker's audio module. Sounds are blank placeholders and play silently.
+// Stand-in for the maker's audio module. Sounds are blank placeholders and play silently; setting the music prints its name.
 using System;
 using UnityEngine;
 
@@ -32,7 +32,7 @@ public class AudioManager
 
     public static AudioManager CreateInstance() { return Instance = new AudioManager(); }
 
-    public void SetMusic(SoundDefinition music, bool loop = true) { }
+    public void SetMusic(SoundDefinition music, bool loop = true) { Debug.Log("[music] " + music.name); }
 
     public void PauseMusic(bool pause) { }
 }

@@ -93,6 +93,7 @@ namespace UnityEngine
             if (active == value) return;
             bool was = activeInHierarchy;
             active = value;
+            if (GetComponent<Camera>() != null) Debug.Log("[camera] " + transform.parent.name + (value ? " on" : " off"));
             if (was != activeInHierarchy) Engine.PropagateActive(this, !was);
         }
 

@@ -63,7 +63,13 @@ namespace UnityEngine
                 path.Remove(t);
                 return component;
             }
-            if (typeof(Object).IsAssignableFrom(t)) return t.IsAbstract ? null : Activator.CreateInstance(t, true);
+            if (typeof(Object).IsAssignableFrom(t))
+            {
+                if (t.IsAbstract) return null;
+                var asset = (Object)Activator.CreateInstance(t, true);
+                asset.name = name;
+                return asset;
+            }
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
             if (Cloner.IsSerializableClass(t) && !path.Contains(t))
@@ -87,6 +93,12 @@ namespace UnityEngine
         /// On a component, a name that is a component class adds that component, blank, to its object.
         private static void Apply(object target, JObject data, GameObject owner)
         {
+            if (target is GameObject holder)
+            {
+                // On a game object, each name is a sibling field whose object it holds.
+                foreach (var property in data.Properties()) owner.transform.children.Find(t => t.name == property.Name).SetParent(holder.transform, false);
+                return;
+            }
             if (target is Component c) owner = c.gameObject;
             foreach (var property in data.Properties())
             {
