@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -27,15 +26,5 @@ public abstract class MapDotBase : MonoBehaviour
     private void Clicked(UIEvent e)
     {
         Streamer.OnDotClicked(this);
-    }
-}
-
-public class TournamentDot : MapDot
-{
-    protected override ILevelDatabase LevelContext { get { throw new NotImplementedException(); } }
-
-    protected override void UpdateUI(bool isGameRunning)
-    {
-        throw new NotImplementedException();
     }
 }

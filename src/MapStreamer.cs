@@ -51,7 +51,7 @@ public class MapStreamer : MonoBehaviour
         var levels = ManagerRepository.Get<LevelDatabaseCollection>().GetLevelDatabase<LevelDatabase>(Map);
         for (int i = 0; i < count; i++)
         {
-            var type = levels.GetLevel(i).LevelMetaData is GateMetaData ? typeof(GateDot) : typeof(LevelDot);
+            var type = Map.Name == "Tournament" ? typeof(TournamentDot) : levels.GetLevel(i).LevelMetaData is GateMetaData ? typeof(GateDot) : typeof(LevelDot);
             var dot = (MapDot)Spawn(type, dots[i]);
             dot.Streamer = this;
             var button = dot.GetComponent<UIButton>();

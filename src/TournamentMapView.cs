@@ -39,7 +39,7 @@ public class TournamentMapView : UIView, MapStreamer.IDataProvider, TournamentLo
 		AudioManager.Instance.SetMusic(SingletonAsset<SoundDatabase>.Instance.MapMusic, true);
 
 		this.mapStreamer.Initialize((MapIdentifier)"Tournament",
-			                      ManagerRepository.Get<MapStreamerCollection>(), null, null);
+			                      ManagerRepository.Get<MapStreamerCollection>(), this, null);
 
 		this.Avatars = this.GetComponent<MapAvatarController>();
 		this.Avatars.Initialize(new TournamentAvatarControllerDataRetriever(this.mapStreamer));

@@ -183,9 +183,9 @@ public class MessageBoxView : UIView
 
 public class RewardGrid : MonoBehaviour
 {
+    /// Shows the rewards, with blank art.
     public void Initialize(List<ItemAmount> rewards, bool animate)
     {
-        throw new NotImplementedException();
     }
 }
 

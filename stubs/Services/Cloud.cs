@@ -61,19 +61,3 @@ public class UserSettingsBackupManager
         return new UserSettingsBackupManager();
     }
 }
-
-/// The tournament server's client: the server can't be reached from here.
-public class TournamentCloudManager
-{
-    public event Action TournamentEndedEvent;
-
-    public TournamentCloudManager(CloudClient cloudClient) { }
-
-    public bool TournamentJoined { get { throw new NotImplementedException(); } }
-
-    public bool TournamentEnded { get { throw new NotImplementedException(); } }
-
-    public bool TournamentActive { get { throw new NotImplementedException(); } }
-
-    public bool IsTournamentResultReady { get { throw new NotImplementedException(); } }
-}

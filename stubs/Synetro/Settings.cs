@@ -85,9 +85,10 @@ namespace Synetro
             UserSettingsManager.Instance.Save();
         }
 
+        /// Blank metadata: the items' art is missing.
         public T GetMetaData<T>(InventoryItem item) where T : InventoryItemMetaData
         {
-            throw new NotImplementedException();
+            return (T)Activator.CreateInstance(typeof(T));
         }
     }
 
