@@ -97,34 +97,3 @@ public static class BoardStateLogger
     /// </summary>
     public static Hashtable CrashData { get; private set; }
 }
-
-public class BoosterRunner
-{
-    public enum BoosterState
-    {
-        Selecting,
-        Resolving
-    }
-
-    public static event Action<InventoryItem, BoosterState> OnBoosterStateChanged;
-
-    public bool IsBoosterRunning { get { throw new NotImplementedException(); } }
-
-    public IEnumerator RunBooster(VelviNia.PuzzleGame.HotStreak.HotStreakRewards booster, bool fromInventory)
-    {
-        throw new NotImplementedException();
-    }
-}
-
-public class BoosterPower
-{
-    public class BoosterPowerParameters
-    {
-        public InventoryItem BoosterId;
-        public BoosterPower BoosterPower;
-    }
-}
-
-public class PregameExtraMovesPower : BoosterPower
-{
-}

@@ -26,7 +26,7 @@ public class GameLogic
         Simulation.CameraSystem.Root = root;
         PieceSpawner = new PieceSpawner(piecePrefab);
         Board = new Board(root, Simulation, session.LevelAsset);
-        BoosterRunner = new BoosterRunner();
+        BoosterRunner = new BoosterRunner(this);
         BossRunner = new BossRunner();
         ShowPieces();
     }
@@ -112,6 +112,17 @@ public class GameLogic
         }
         Session.AddPoints(pieces.Count * PointsPerPiece);
         ShowPieces();
+    }
+
+    /// <summary>
+    /// A booster takes effect with the pieces tapped for it; the announcement names no booster for
+    /// a pre-game one.
+    /// </summary>
+    public void UseBooster(InventoryItem boosterId, List<Entity> pieces)
+    {
+        var power = boosterId == BoosterManager.ExtraMovesBooster ? new PregameExtraMovesPower() : new BoosterPower(boosterId);
+        power.Apply(this, pieces);
+        if (BoosterUsed != null) BoosterUsed(new BoosterPower.BoosterPowerParameters { BoosterId = BoosterManager.Instance.IsPreGameBooster(boosterId) ? null : boosterId, BoosterPower = power });
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -14,25 +15,26 @@ public class GameMenu : UIView
     }
 
     [SerializeField] private ScoreBarView scoreBar;
+    private readonly List<BoosterButton> boosterButtons = new List<BoosterButton>();
 
     public ScoreBarView ScoreBar { get { return scoreBar; } }
 
     /// <summary>
-    /// The parameter is the GameLogic of the level played.
+    /// The parameter is the GameLogic of the level played. A button for each in-game booster.
     /// </summary>
     protected override void ViewLoad(object[] parameters)
     {
         scoreBar.Stars.Initialize(((GameLogic)parameters[0]).Session);
+        foreach (string boosterId in BoosterManager.InGameBoosters)
+        {
+            var button = Prefabs.Create<BoosterButton>(transform);
+            button.BoosterId = boosterId;
+            boosterButtons.Add(button);
+        }
     }
 
     public BoosterButton GetBoosterButton(InventoryItem boosterId)
     {
-        throw new NotImplementedException();
+        return boosterButtons.Find(b => b.BoosterId == boosterId);
     }
-}
-
-public class BoosterButton : MonoBehaviour
-{
-    public bool Disabled;
-    public bool Free;
 }

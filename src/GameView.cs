@@ -46,6 +46,7 @@ public class GameView : UIView
     protected override void ViewWillAppear()
     {
         gameMenu = UIViewManager.Instance.ShowView<GameMenu>(gameLogic).View;
+        foreach (string boosterId in BoosterManager.InGameBoosters) gameMenu.GetBoosterButton(boosterId).Tapped += BoosterClicked;
     }
 
     protected override void ViewWillDisappear()
@@ -69,9 +70,26 @@ public class GameView : UIView
     {
         paused = false;
         AudioManager.Instance.SetMusic(SingletonAsset<SoundDatabase>.Instance.GameplayMusic);
-        if (parameters.OnGameViewUIReady != null)
+        playFiber.Start(StartPlay(parameters.OnGameViewUIReady));
+    }
+
+    /// <summary>
+    /// The session's pre-game boosters take effect, then what the flow runs at the start; the board
+    /// settles if they left it holes.
+    /// </summary>
+    private IEnumerator StartPlay(Func<GameLogic, IEnumerator> onGameViewUIReady)
+    {
+        foreach (var booster in Session.StartingBoosters)
         {
-            playFiber.Start(parameters.OnGameViewUIReady(gameLogic));
+            yield return gameLogic.BoosterRunner.RunBooster(booster.BoosterId, true);
+        }
+        if (onGameViewUIReady != null)
+        {
+            yield return onGameViewUIReady(gameLogic);
+        }
+        if (gameLogic.Board.Tiles.Exists(t => t.Piece == null))
+        {
+            yield return ResolveMove();
         }
     }
 
@@ -92,6 +110,7 @@ public class GameView : UIView
     {
         Session.Restart();
         paused = false;
+        playFiber.Start(StartPlay(null));
     }
 
     private void BuildLevel()
@@ -115,6 +134,34 @@ public class GameView : UIView
         if (gameLogic.TryMove(tile))
         {
             playFiber.Start(ResolveMove());
+        }
+    }
+
+    /// <summary>
+    /// A booster button's tap, taken while the level waits for a move.
+    /// </summary>
+    private void BoosterClicked(BoosterButton button)
+    {
+        if (!paused && playFiber.IsTerminated && Session.State == LevelSession.SessionState.Playing)
+        {
+            playFiber.Start(UseBooster(button));
+        }
+    }
+
+    /// <summary>
+    /// With none left and the button not free, the booster is for sale; otherwise it takes effect
+    /// and the board settles as after a move.
+    /// </summary>
+    private IEnumerator UseBooster(BoosterButton button)
+    {
+        if (!button.Free && InventoryManager.Instance.GetAmount(button.BoosterId) <= 0)
+        {
+            yield return BoosterManager.Instance.BuyBooster(new BoosterManager.BuyBoosterParams { BoosterId = button.BoosterId });
+        }
+        else
+        {
+            yield return gameLogic.BoosterRunner.RunBooster(button.BoosterId, !button.Free);
+            yield return ResolveMove();
         }
     }
 

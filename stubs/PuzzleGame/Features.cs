@@ -70,7 +70,10 @@ namespace VelviNia.PuzzleGame.HotStreak
 
     public class HotStreakRewards
     {
-        public HotStreakRewards(HotStreakManager manager) { }
+        public HotStreakRewards(HotStreakManager manager) { Bonus = manager.CurrentTierBonus; }
+
+        /// The boosters the current tier gives for free at a level's start.
+        public List<ItemAmount> Bonus { get; private set; }
     }
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for in-app purchases and the shop: nothing is ever paid for.
+// Stand-in for in-app purchases and the shop: nothing is ever paid for with money; shop items (Config.json's ShopConfig) are bought with coins.
 using System;
 using System.Collections.Generic;
 using VelviNia.Foundation;
@@ -20,6 +20,14 @@ public class InAppPurchaseManager : InAppPurchaseManagerBase
 public class ShopItem
 {
     public string Type;
+    public int CurrencyPrice;
+    public List<ItemAmount> Rewards = new List<ItemAmount>();
+}
+
+[Synetro.ConfigProvider("ShopConfig")]
+public class ShopConfig
+{
+    public List<ShopItem> ShopItems = new List<ShopItem>();
 }
 
 public class ShopManagerInterface
@@ -39,7 +47,17 @@ public class ShopManager
 
     public ShopItem GetShopItem(string identifier)
     {
-        throw new NotImplementedException();
+        return ConfigurationManager.Get<ShopConfig>().ShopItems.Find(i => i.Type == identifier);
+    }
+
+    /// Pays the item's price in coins and gives its rewards; false, changing nothing, when the coins fall short.
+    public bool BuyWithCoins(ShopItem item)
+    {
+        if (InventoryManager.Instance.GetAmount("Coin") < item.CurrencyPrice) return false;
+        InventoryManager.Instance.Add("Coin", -item.CurrencyPrice, item.Type);
+        foreach (var reward in item.Rewards) InventoryManager.Instance.Add(reward.ItemId, reward.Amount, item.Type);
+        if (ShopItemBought != null) ShopItemBought(item);
+        return true;
     }
 }
 
@@ -52,6 +70,24 @@ public class BuyShopItemView : UIView
         public ShopItem ShopItem;
         public bool IsTutorial;
         public bool AnimateRewards;
+    }
+
+    private ShopItem item;
+
+    protected override void ViewLoad(object[] parameters)
+    {
+        item = ((ViewParameters)parameters[0]).ShopItem;
+    }
+
+    /// Coins that fall short would be bought with money, which is never paid here.
+    private void BuyClicked(UIEvent e)
+    {
+        Close(ShopManager.Instance.BuyWithCoins(item) ? Result.Success : Result.Failed);
+    }
+
+    private void CloseClicked(UIEvent e)
+    {
+        Close(Result.Failed);
     }
 }
 

@@ -1,7 +1,8 @@
-// Stand-in for the maker's user settings: sections of persistable state kept as JSON in the save folder (settings.json); no cloud.
+// Stand-in for the maker's user settings: sections of persistable state kept as JSON in the save folder (settings.json); no cloud. Also the inventory, whose items' metadata is Resources/InventoryItems.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -85,9 +86,33 @@ namespace Synetro
             UserSettingsManager.Instance.Save();
         }
 
+        private static Dictionary<string, InventoryItemMetaData> metaData;
+
+        /// Per item id, an object of the metadata class its "type" names, with the fields given.
+        private static Dictionary<string, InventoryItemMetaData> MetaData
+        {
+            get
+            {
+                if (metaData != null) return metaData;
+                metaData = new Dictionary<string, InventoryItemMetaData>();
+                foreach (var item in JObject.Parse(Resources.Load<TextAsset>("InventoryItems").text).Properties())
+                {
+                    var data = (InventoryItemMetaData)item.Value.ToObject(typeof(InventoryItemMetaData).Assembly.GetType((string)item.Value["type"], true));
+                    data.Id = item.Name;
+                    metaData[item.Name] = data;
+                }
+                return metaData;
+            }
+        }
+
         public T GetMetaData<T>(InventoryItem item) where T : InventoryItemMetaData
         {
-            throw new NotImplementedException();
+            return (T)MetaData[(string)item];
+        }
+
+        public List<T> GetAllMetaData<T>() where T : InventoryItemMetaData
+        {
+            return MetaData.Values.OfType<T>().ToList();
         }
     }
 
