@@ -30,6 +30,8 @@ public class GameView : UIView
     private GameMenu gameMenu;
     private Transform boardRoot;
     private bool paused;
+    private TutorialRunner tutorialRunner;
+    private CCBTutorialRunner ccbTutorialRunner;
     private readonly Fiber playFiber = new Fiber();
 
     public event Action PlayEnded;
@@ -47,11 +49,14 @@ public class GameView : UIView
     {
         gameMenu = UIViewManager.Instance.ShowView<GameMenu>(gameLogic).View;
         foreach (string boosterId in BoosterManager.InGameBoosters) gameMenu.GetBoosterButton(boosterId).Tapped += BoosterClicked;
+        UIViewManager.Instance.OnScreenChanged += ScreenChanged;
     }
 
     protected override void ViewWillDisappear()
     {
         playFiber.Terminate();
+        if (ccbTutorialRunner != null) ccbTutorialRunner.Destroy();
+        UIViewManager.Instance.OnScreenChanged -= ScreenChanged;
         gameLogic.Destroy();
         gameMenu.Close();
     }
@@ -59,6 +64,7 @@ public class GameView : UIView
     private void Update()
     {
         gameLogic.Simulation.World.Update(Time.deltaTime);
+        if (ccbTutorialRunner != null) ccbTutorialRunner.Step();
     }
 
     public void Pause()
@@ -79,6 +85,7 @@ public class GameView : UIView
     /// </summary>
     private IEnumerator StartPlay(Func<GameLogic, IEnumerator> onGameViewUIReady)
     {
+        StartTutorial();
         foreach (var booster in Session.StartingBoosters)
         {
             yield return gameLogic.BoosterRunner.RunBooster(booster.BoosterId, true);
@@ -91,6 +98,57 @@ public class GameView : UIView
         {
             yield return ResolveMove();
         }
+    }
+
+    /// <summary>
+    /// Runs the level's tutorial, if it has one: its step tutorial, or its tutorial steps, which a
+    /// level showing them once remembers as seen when they end.
+    /// </summary>
+    private void StartTutorial()
+    {
+        var camera = UIViewManager.Instance.GetViewLayerWithView(this).ViewCamera;
+        if (ccbTutorialRunner != null) ccbTutorialRunner.Destroy();
+        ccbTutorialRunner = null;
+        if (Session.LevelAsset.ccbTutorial != null)
+        {
+            ccbTutorialRunner = new CCBTutorialRunner();
+            ccbTutorialRunner.Initialize(Session.LevelAsset.ccbTutorial, gameLogic.Simulation, new CollectGoalCreator(), camera, BoosterButtonFlow, null);
+        }
+        tutorialRunner = new TutorialRunner(gameLogic, Session);
+        if (tutorialRunner.WantTutorialForThisLevel)
+        {
+            new GameMaskOverlay().Initialize(camera, gameLogic.Simulation);
+            tutorialRunner.Initialize(gameMenu, () => UserSettingsManager.Get<GameStatsManager.PersistableState>().SetTutorialSeen(Session.LevelAsset.name));
+            tutorialRunner.RunTutorial();
+        }
+    }
+
+    private void ScreenChanged()
+    {
+        if (tutorialRunner != null) tutorialRunner.OnScreenSizeChanged();
+        if (ccbTutorialRunner != null) ccbTutorialRunner.RefreshPositions();
+    }
+
+    /// <summary>
+    /// A step tutorial's booster step: the tutorial points at the booster's button, free for the
+    /// step, and once it is tapped the booster takes only the pieces the step allows.
+    /// </summary>
+    private IEnumerator BoosterButtonFlow(CCBTutorialRunner.BoosterFlowInfo info)
+    {
+        var button = gameMenu.GetBoosterButton(info.BoosterId);
+        button.Free = true;
+        info.ButtonSetter(button.gameObject);
+        while (!gameLogic.BoosterRunner.IsBoosterRunning)
+        {
+            yield return null;
+        }
+        info.ButtonClicked();
+        gameLogic.Simulation.World.GetSystem<ClickSystem>().Predicate = info.ClickPredicate;
+        while (gameLogic.BoosterRunner.IsBoosterRunning)
+        {
+            yield return null;
+        }
+        info.Activated();
     }
 
     /// <summary>

@@ -26,6 +26,10 @@ public class Level
     public bool disableAftermath;
     public bool showTutorialOnce;
     public List<TutorialStep> tutorialSteps = new List<TutorialStep>();
+    /// <summary>
+    /// The step tutorial, for a level that has one.
+    /// </summary>
+    public CCBTutorial ccbTutorial;
 }
 
 public enum TutorialDismissType

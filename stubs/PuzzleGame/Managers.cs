@@ -170,6 +170,8 @@ public class GameStatsManager
         public List<string> tutorialsSeen = new List<string>();
 
         public bool HasTutorialBeenSeen(string levelName) { return tutorialsSeen.Contains(levelName); }
+
+        public void SetTutorialSeen(string levelName) { if (!HasTutorialBeenSeen(levelName)) tutorialsSeen.Add(levelName); }
     }
 }
 
