@@ -30,6 +30,8 @@ public class GameView : UIView
     private GameMenu gameMenu;
     private Transform boardRoot;
     private bool paused;
+    private TutorialRunner tutorialRunner;
+    private CCBTutorialRunner ccbTutorialRunner;
     private readonly Fiber playFiber = new Fiber();
 
     public event Action PlayEnded;
@@ -50,11 +52,15 @@ public class GameView : UIView
         var overlay = new GameObject("Overlay").transform;
         overlay.SetParent(transform.parent, false);
         new GameObject("Tutorial").transform.SetParent(overlay, false);
+        foreach (string boosterId in BoosterManager.InGameBoosters) gameMenu.GetBoosterButton(boosterId).Tapped += BoosterClicked;
+        UIViewManager.Instance.OnScreenChanged += ScreenChanged;
     }
 
     protected override void ViewWillDisappear()
     {
         playFiber.Terminate();
+        if (ccbTutorialRunner != null) ccbTutorialRunner.Destroy();
+        UIViewManager.Instance.OnScreenChanged -= ScreenChanged;
         gameLogic.Destroy();
         gameMenu.Close();
     }
@@ -62,6 +68,7 @@ public class GameView : UIView
     private void Update()
     {
         gameLogic.Simulation.World.Update(Time.deltaTime);
+        if (ccbTutorialRunner != null) ccbTutorialRunner.Step();
     }
 
     public void Pause()
@@ -77,10 +84,79 @@ public class GameView : UIView
         {
             AudioManager.Instance.SetMusic(SingletonAsset<SoundDatabase>.Instance.GameplayMusic);
         }
-        if (parameters.OnGameViewUIReady != null)
+        playFiber.Start(StartPlay(parameters.OnGameViewUIReady));
+    }
+
+    /// <summary>
+    /// The session's pre-game boosters take effect, then what the flow runs at the start; the board
+    /// settles if they left it holes.
+    /// </summary>
+    private IEnumerator StartPlay(Func<GameLogic, IEnumerator> onGameViewUIReady)
+    {
+        StartTutorial();
+        foreach (var booster in Session.StartingBoosters)
         {
-            playFiber.Start(parameters.OnGameViewUIReady(gameLogic));
+            yield return gameLogic.BoosterRunner.RunBooster(booster.BoosterId, true);
         }
+        if (onGameViewUIReady != null)
+        {
+            yield return onGameViewUIReady(gameLogic);
+        }
+        if (gameLogic.Board.Tiles.Exists(t => t.Piece == null))
+        {
+            yield return ResolveMove();
+        }
+    }
+
+    /// <summary>
+    /// Runs the level's tutorial, if it has one: its step tutorial, or its tutorial steps, which a
+    /// level showing them once remembers as seen when they end.
+    /// </summary>
+    private void StartTutorial()
+    {
+        var camera = UIViewManager.Instance.GetViewLayerWithView(this).ViewCamera;
+        if (ccbTutorialRunner != null) ccbTutorialRunner.Destroy();
+        ccbTutorialRunner = null;
+        if (Session.LevelAsset.ccbTutorial != null)
+        {
+            ccbTutorialRunner = new CCBTutorialRunner();
+            ccbTutorialRunner.Initialize(Session.LevelAsset.ccbTutorial, gameLogic.Simulation, new CollectGoalCreator(), camera, BoosterButtonFlow, null);
+        }
+        tutorialRunner = new TutorialRunner(gameLogic, Session);
+        if (tutorialRunner.WantTutorialForThisLevel)
+        {
+            new GameMaskOverlay().Initialize(camera, gameLogic.Simulation);
+            tutorialRunner.Initialize(gameMenu, () => UserSettingsManager.Get<GameStatsManager.PersistableState>().SetTutorialSeen(Session.LevelAsset.name));
+            tutorialRunner.RunTutorial();
+        }
+    }
+
+    private void ScreenChanged()
+    {
+        if (tutorialRunner != null) tutorialRunner.OnScreenSizeChanged();
+        if (ccbTutorialRunner != null) ccbTutorialRunner.RefreshPositions();
+    }
+
+    /// <summary>
+    /// A step tutorial's booster step: the tutorial points at the booster's button, free for the
+    /// step, and once it is tapped the booster takes only the pieces the step allows.
+    /// </summary>
+    private IEnumerator BoosterButtonFlow(CCBTutorialRunner.BoosterFlowInfo info)
+    {
+        var button = gameMenu.GetBoosterButton(info.BoosterId);
+        button.Free = true;
+        info.ButtonSetter(button.gameObject);
+        while (!gameLogic.BoosterRunner.IsBoosterRunning)
+        {
+            yield return null;
+        }
+        info.ButtonClicked();
+        gameLogic.Simulation.World.GetSystem<ClickSystem>().Predicate = info.ClickPredicate;
+        while (gameLogic.BoosterRunner.IsBoosterRunning)
+        {
+            yield return null;
+        }
+        info.Activated();
     }
 
     /// <summary>
@@ -100,6 +176,7 @@ public class GameView : UIView
     {
         Session.Restart();
         paused = false;
+        playFiber.Start(StartPlay(null));
     }
 
     private void BuildLevel()
@@ -123,6 +200,34 @@ public class GameView : UIView
         if (gameLogic.TryMove(tile))
         {
             playFiber.Start(ResolveMove());
+        }
+    }
+
+    /// <summary>
+    /// A booster button's tap, taken while the level waits for a move.
+    /// </summary>
+    private void BoosterClicked(BoosterButton button)
+    {
+        if (!paused && playFiber.IsTerminated && Session.State == LevelSession.SessionState.Playing)
+        {
+            playFiber.Start(UseBooster(button));
+        }
+    }
+
+    /// <summary>
+    /// With none left and the button not free, the booster is for sale; otherwise it takes effect
+    /// and the board settles as after a move.
+    /// </summary>
+    private IEnumerator UseBooster(BoosterButton button)
+    {
+        if (!button.Free && InventoryManager.Instance.GetAmount(button.BoosterId) <= 0)
+        {
+            yield return BoosterManager.Instance.BuyBooster(new BoosterManager.BuyBoosterParams { BoosterId = button.BoosterId });
+        }
+        else
+        {
+            yield return gameLogic.BoosterRunner.RunBooster(button.BoosterId, !button.Free);
+            yield return ResolveMove();
         }
     }
 
