@@ -18,104 +18,38 @@ public enum BossType
 /// </summary>
 public class BossRunner
 {
+    private readonly List<BossLogic> logics = new List<BossLogic>();
+    private float progress;
+
     public event Action<float> OnBossProgressChanged;
-}
 
-public class BossLogic
-{
-    public int AttackFrequency;
-    public Action<int, int> TurnChanged;
-}
-
-/// <summary>
-/// Joins a boss actor on the stage to its logic on the board.
-/// </summary>
-public class BossController : MonoBehaviour
-{
-    public void Initialize(BossRunner bossRunner, BossTheatreActor actor)
+    public void Add(BossLogic logic)
     {
-        throw new NotImplementedException();
+        logics.Add(logic);
     }
 
-    public T GetLogic<T>() where T : BossLogic
+    public void Remove(BossLogic logic)
     {
-        throw new NotImplementedException();
+        logics.Remove(logic);
     }
 
-    public void OnBossProgressChanged(float progress)
+    /// <summary>
+    /// After the player's move: while the level is played each boss takes its turn. Then the
+    /// progress follows the points to the first star threshold: there the session completes and
+    /// the boss is beaten.
+    /// </summary>
+    public IEnumerator RunTurn(GameLogic game)
     {
-        throw new NotImplementedException();
-    }
-
-    public void Uninitialize()
-    {
-        throw new NotImplementedException();
-    }
-}
-
-public class BossArleneLogic : BossLogic
-{
-    public event Action<bool> OnVulnerableStateChanged;
-}
-
-public class BossArleneController : BossController
-{
-    public void OnVulnerableStateChanged(bool isVulnerable)
-    {
-        throw new NotImplementedException();
-    }
-
-    public void PlayPullAnimation()
-    {
-        throw new NotImplementedException();
-    }
-}
-
-public class BossBarkLogic : BossLogic
-{
-    public Func<Vector3[], Action, IEnumerator> MovePiecesToTarget;
-}
-
-public class BossBarkController : BossController
-{
-}
-
-public class BossLizLogic : BossLogic
-{
-    public Func<IEnumerator> TrickActivated;
-}
-
-public class BossLizController : BossController
-{
-}
-
-public class BossMomLogic : BossLogic
-{
-    public Action<bool> TrickActivated;
-}
-
-public class BossMomController : BossController
-{
-}
-
-public class BossNermalLogic : BossLogic
-{
-    public Func<GameLogic, List<Tile>, IEnumerator> ModifyTiles;
-}
-
-public class BossNermalController : BossController
-{
-}
-
-public class BossSqueakLogic : BossLogic
-{
-    public Func<Tile[], Action<Tile[]>, IEnumerator> TrapTiles;
-}
-
-public class BossSqueakController : BossController
-{
-    public IEnumerator PlaySpawnAnimation(Action<Transform> spawnPointReady)
-    {
-        throw new NotImplementedException();
+        if (game.Session.State == LevelSession.SessionState.Playing)
+        {
+            foreach (var logic in logics.ToArray())
+            {
+                yield return logic.Turn(game);
+            }
+        }
+        float reached = Mathf.Min(100f, 100f * game.Session.Points / game.Session.Level.StarThresholds[0]);
+        if (reached == progress) yield break;
+        progress = reached;
+        if (OnBossProgressChanged != null) OnBossProgressChanged(progress);
     }
 }

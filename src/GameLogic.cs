@@ -117,7 +117,7 @@ public class GameLogic
     /// <summary>
     /// Lets the pieces fall into the empty cells below them, fills the cells left empty at the top
     /// from the level's refill colours, and completes the session once its points reach the first
-    /// star threshold.
+    /// star threshold. After the player's move the bosses take their turn.
     /// </summary>
     public IEnumerator Resolveboard(bool afterBossMove)
     {
@@ -149,6 +149,7 @@ public class GameLogic
             Session.Complete();
         }
         GameEventManager.Instance.Emit(GameEventType.GameActionFinished);
+        if (!afterBossMove) yield return BossRunner.RunTurn(this);
     }
 
     /// <summary>

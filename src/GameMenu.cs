@@ -14,8 +14,11 @@ public class GameMenu : UIView
     }
 
     [SerializeField] private ScoreBarView scoreBar;
+    [SerializeField] private Instantiator theatre;
 
     public ScoreBarView ScoreBar { get { return scoreBar; } }
+
+    public Theatre Theatre { get { return theatre.GetInstance<Theatre>(); } }
 
     /// <summary>
     /// The parameter is the GameLogic of the level played.

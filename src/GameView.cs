@@ -46,6 +46,7 @@ public class GameView : UIView
     protected override void ViewWillAppear()
     {
         gameMenu = UIViewManager.Instance.ShowView<GameMenu>(gameLogic).View;
+        gameMenu.Theatre.Build(gameLogic);
     }
 
     protected override void ViewWillDisappear()
@@ -83,6 +84,7 @@ public class GameView : UIView
         gameLogic.Destroy();
         Destroy(boardRoot.gameObject);
         BuildLevel();
+        gameMenu.Theatre.Build(gameLogic);
     }
 
     /// <summary>

@@ -24,6 +24,10 @@ public class Level
     /// When set, a completed level skips turning its moves left into points.
     /// </summary>
     public bool disableAftermath;
+    /// <summary>
+    /// The boss fought on the level, if any.
+    /// </summary>
+    public BossType? bossType;
     public bool showTutorialOnce;
     public List<TutorialStep> tutorialSteps = new List<TutorialStep>();
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,98 +6,51 @@ using UnityEngine;
 /// </summary>
 public class Theatre : MonoBehaviour
 {
+    [SerializeField] private UILabel bossCounter;
+    [SerializeField] private Instantiator normalScene;
+    /// <summary>
+    /// One scene for each BossType, in its order.
+    /// </summary>
+    [SerializeField] private List<Instantiator> bossScenes = new List<Instantiator>();
+
+    private TheatreScene scene;
+
+    /// <summary>
+    /// Puts on the level's scene, its boss's or else the characters' own, in place of the one
+    /// before.
+    /// </summary>
+    public void Build(GameLogic gameLogic)
+    {
+        if (scene != null)
+        {
+            DestroyImmediate(scene.gameObject);
+        }
+        bossCounter.gameObject.SetActive(false);
+        var bossType = gameLogic.Session.LevelAsset.bossType;
+        scene = (bossType.HasValue ? bossScenes[(int)bossType.Value] : normalScene).GetInstance<TheatreScene>();
+        scene.Initialize(this, gameLogic);
+        if (scene.IsBoss)
+        {
+            gameLogic.BossRunner.OnBossProgressChanged += OnBossProgressChanged;
+        }
+        scene.PreIntro();
+        scene.Intro();
+    }
+
+    /// <summary>
+    /// Shows the turns left until the boss acts.
+    /// </summary>
     public void SetBossCounterMoves(int moves)
     {
-        throw new NotImplementedException();
-    }
-}
-
-/// <summary>
-/// A scene on the theatre's stage, with the actors its prefabs instantiate.
-/// </summary>
-public abstract class TheatreScene : MonoBehaviour
-{
-    [SerializeField] protected List<Instantiator> actorsPrefabs = new List<Instantiator>();
-
-    protected Theatre theatre;
-    protected GameLogic gameLogic;
-
-    public virtual bool IsBoss { get { return false; } }
-
-    public virtual void Initialize(Theatre theatre, GameLogic gameLogic)
-    {
-        this.theatre = theatre;
-        this.gameLogic = gameLogic;
-        BindEvents();
+        bossCounter.gameObject.SetActive(true);
+        bossCounter.text = moves.ToString();
     }
 
-    protected abstract void BindEvents();
-
-    protected abstract void UnbindEvents();
-
-    protected virtual void Step()
+    private void OnBossProgressChanged(float progress)
     {
-    }
-
-    public virtual void PreIntro()
-    {
-    }
-
-    public virtual void Intro()
-    {
-    }
-
-    public virtual void EndScene()
-    {
-        UnbindEvents();
-    }
-}
-
-public class PlayAnimationParams
-{
-    public string AnimationName;
-    public bool Loop;
-    public bool GoBackToIdle = true;
-}
-
-/// <summary>
-/// A character on the stage, playing its animations and falling back to idle.
-/// </summary>
-public class TheatreActor : MonoBehaviour
-{
-    [SerializeField] private SkeletonAnimation spine;
-    [SerializeField, Spine.Unity.SpineAnimation] protected string idleAnimation;
-
-    protected Fibers.Fiber idleFiber = new Fibers.Fiber();
-    protected Fibers.Fiber animationFiber = new Fibers.Fiber();
-
-    public SkeletonAnimation Spine { get { return spine; } }
-
-    public string CurrentAnimationName { get { return spine.AnimationName; } }
-
-    public virtual bool IsInIdle { get { return CurrentAnimationName == idleAnimation; } }
-
-    protected virtual void Step()
-    {
-    }
-
-    public void PlayIdleAnimation()
-    {
-        throw new NotImplementedException();
-    }
-
-    public void PlayAnimation(string animationName)
-    {
-        PlayAnimation(new PlayAnimationParams { AnimationName = animationName });
-    }
-
-    public void PlayAnimation(PlayAnimationParams parameters)
-    {
-        throw new NotImplementedException();
-    }
-
-    public void PlayQueuedAnimations(List<PlayAnimationParams> animations)
-    {
-        throw new NotImplementedException();
+        if (progress >= 100f)
+        {
+            ((BossTheatreScene)scene).OnBossDefeated();
+        }
     }
 }

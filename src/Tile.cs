@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -16,8 +15,10 @@ public class Tile : MonoBehaviour
         Board.Click(this);
     }
 
+    /// <summary>
+    /// Blank art: the tile has no colour to flash.
+    /// </summary>
     public void FlashColor(Color color, float duration)
     {
-        throw new NotImplementedException();
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Spine animation runtime. Art is blank: any animation name plays, lasting animationDuration (zero unless prefab data gives one).
+// Stand-in for the Spine animation runtime. Art is blank: any animation name plays, lasting animationDuration (zero unless prefab data gives one); each start prints an [anim] line.
 using System.Collections.Generic;
 using Spine;
 using UnityEngine;
@@ -44,21 +44,31 @@ namespace Spine
         public event CompleteDelegate Complete;
 
         internal readonly Dictionary<int, TrackEntry> current = new Dictionary<int, TrackEntry>();
+        internal SkeletonAnimation owner;
         private readonly Dictionary<int, Queue<TrackEntry>> queued = new Dictionary<int, Queue<TrackEntry>>();
         internal float duration;
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
             Queue(trackIndex).Clear();
-            return current[trackIndex] = new TrackEntry { Name = animationName, Loop = loop };
+            return Start(trackIndex, new TrackEntry { Name = animationName, Loop = loop });
         }
 
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
             var entry = new TrackEntry { Name = animationName, Loop = loop, time = -delay };
             if (current.TryGetValue(trackIndex, out var playing) && !(playing.completed && Queue(trackIndex).Count == 0)) Queue(trackIndex).Enqueue(entry);
-            else current[trackIndex] = entry;
+            else Start(trackIndex, entry);
             return entry;
+        }
+
+        /// The entry takes the track, and the screen shows it: "[anim] <holder> <animation>", the holder being the object
+        /// that holds the skeleton (a blank prefab puts it in a child named after its field); a blank name shows nothing.
+        private TrackEntry Start(int trackIndex, TrackEntry entry)
+        {
+            var holder = owner.transform.parent != null ? owner.transform.parent : owner.transform;
+            if (!string.IsNullOrEmpty(entry.Name)) Debug.Log("[anim] " + holder.name + " " + entry.Name);
+            return current[trackIndex] = entry;
         }
 
         private Queue<TrackEntry> Queue(int trackIndex)
@@ -81,7 +91,7 @@ namespace Spine
                 entry.time = 0;
                 entry.RaiseComplete();
                 if (Complete != null) Complete(this, pair.Key, entry.loopCount);
-                if (Queue(pair.Key).Count > 0 && current[pair.Key] == entry) current[pair.Key] = Queue(pair.Key).Dequeue();
+                if (Queue(pair.Key).Count > 0 && current[pair.Key] == entry) Start(pair.Key, Queue(pair.Key).Dequeue());
             }
         }
     }
@@ -106,6 +116,8 @@ public class SkeletonAnimation : MonoBehaviour
 
     public Spine.AnimationState state = new Spine.AnimationState();
     public Skeleton skeleton = new Skeleton();
+
+    public SkeletonAnimation() { state.owner = this; }
 
     public Spine.AnimationState AnimationState { get { return state; } }
 

@@ -43,9 +43,19 @@ namespace UnityEngine
             foreach (var f in Cloner.SerializedFields(type))
             {
                 if (f.GetValue(target) != null) continue;
-                var blank = Blank(f.FieldType, f.Name, owner, path);
+                var blank = Requires(type, f.FieldType) ? owner.GetComponent(f.FieldType) : Blank(f.FieldType, f.Name, owner, path);
                 if (blank != null) f.SetValue(target, blank);
             }
+        }
+
+        /// A field of a type its class requires ([RequireComponent]) holds the object's own component, as a prefab links it.
+        private static bool Requires(Type type, Type fieldType)
+        {
+            foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                if (required.type == fieldType) return true;
+            }
+            return false;
         }
 
         private static object Blank(Type t, string name, GameObject owner, HashSet<Type> path)

@@ -1,0 +1,7 @@
+public class BossBarkController : BossController
+{
+    protected override BossLogic CreateLogic()
+    {
+        return new BossBarkLogic();
+    }
+}

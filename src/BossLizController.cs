@@ -1,0 +1,7 @@
+public class BossLizController : BossController
+{
+    protected override BossLogic CreateLogic()
+    {
+        return new BossLizLogic();
+    }
+}

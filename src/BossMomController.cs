@@ -1,0 +1,7 @@
+public class BossMomController : BossController
+{
+    protected override BossLogic CreateLogic()
+    {
+        return new BossMomLogic();
+    }
+}

@@ -1,0 +1,7 @@
+public class BossNermalController : BossController
+{
+    protected override BossLogic CreateLogic()
+    {
+        return new BossNermalLogic();
+    }
+}
