@@ -20,8 +20,11 @@ public class GameMenu : UIView
     [SerializeField] private Animation cameraAnimation;
     [SerializeField] private ScoreBarView scoreBar;
     private readonly List<BoosterButton> boosterButtons = new List<BoosterButton>();
+    [SerializeField] private Instantiator theatre;
 
     public ScoreBarView ScoreBar { get { return scoreBar; } }
+
+    public Theatre Theatre { get { return theatre.GetInstance<Theatre>(); } }
 
     /// <summary>
     /// The parameter is the GameLogic of the level played. A button for each in-game booster.

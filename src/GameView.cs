@@ -54,6 +54,7 @@ public class GameView : UIView
         new GameObject("Tutorial").transform.SetParent(overlay, false);
         foreach (string boosterId in BoosterManager.InGameBoosters) gameMenu.GetBoosterButton(boosterId).Tapped += BoosterClicked;
         UIViewManager.Instance.OnScreenChanged += ScreenChanged;
+        gameMenu.Theatre.Build(gameLogic);
     }
 
     protected override void ViewWillDisappear()
@@ -167,6 +168,7 @@ public class GameView : UIView
         gameLogic.Destroy();
         Destroy(boardRoot.gameObject);
         BuildLevel();
+        gameMenu.Theatre.Build(gameLogic);
     }
 
     /// <summary>
