@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 public class GateManagerHelper
@@ -56,9 +55,12 @@ public class GateManager
         return level;
     }
 
+    /// <summary>
+    /// A gate's key comes from beating its gate level, never from a friend: nobody has given one.
+    /// </summary>
     public bool IsUserAlreadyAGateKeyGiver(string facebookId)
     {
-        throw new NotImplementedException();
+        return false;
     }
 
     public void AddKey()

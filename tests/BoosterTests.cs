@@ -14,15 +14,13 @@ public class BoosterTests
     /// Levels 1 and 2 completed, with the items given (JSON members) besides the lives.
     private static string Save(string items, params int[] points)
     {
-        var save = BootTests.NewSaveFolder();
-        File.WriteAllText(Path.Combine(save, "settings.json"), "{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": 5, " + items +
+        return BootTests.SaveWith("{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": 5, " + items +
             " } }, \"LevelDatabase.PersistableState\": { \"completedPoints\": { \"Main\": [" + string.Join(",", points) + "] } } }");
-        return save;
     }
 
     private static JToken Items(string save)
     {
-        return JObject.Parse(File.ReadAllText(Path.Combine(save, "settings.json")))["Synetro.InventoryManager.PersistableState"]["items"];
+        return BootTests.Settings(save)["Synetro.InventoryManager.PersistableState"]["items"];
     }
 
     [Fact]
@@ -63,7 +61,7 @@ public class BoosterTests
             "tap Tile Clicked 5", "wait 3", "tap LevelCompletedView ContinueClicked");
 
         BootTests.IndexOf(trace, "[view] LevelCompletedView closed (0)");
-        var settings = JObject.Parse(File.ReadAllText(Path.Combine(save, "settings.json")));
+        var settings = BootTests.Settings(save);
         // 40 for the row and 20 for the move, then 20 for each of the 4 + 3 moves left.
         Assert.Equal(200, (int)settings["LevelDatabase.PersistableState"]["completedPoints"]["Main"][0]);
         Assert.Equal(3, (int)settings["AchievementsManager.PersistableState"]["progress"]["ClearRedPieces"]);

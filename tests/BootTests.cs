@@ -20,6 +20,20 @@ public class BootTests
         return folder;
     }
 
+    /// A fresh save folder holding these settings.
+    internal static string SaveWith(string settings)
+    {
+        var save = NewSaveFolder();
+        File.WriteAllText(Path.Combine(save, "settings.json"), settings);
+        return save;
+    }
+
+    /// The settings saved in the folder.
+    internal static JObject Settings(string save)
+    {
+        return JObject.Parse(File.ReadAllText(Path.Combine(save, "settings.json")));
+    }
+
     /// Runs the host on the save folder with the input lines and returns its trace, one entry a line.
     internal static string[] Host(string saveFolder, params string[] input)
     {
@@ -63,7 +77,7 @@ public class BootTests
         Assert.Equal(1f, fills[30]);
         Assert.All(fills.Zip(fills.Skip(1), (a, b) => b - a), step => Assert.True(step >= 0));
         Assert.Equal(1f, fills.Max());
-        var items = JObject.Parse(File.ReadAllText(Path.Combine(save, "settings.json")))["Synetro.InventoryManager.PersistableState"]["items"];
+        var items = Settings(save)["Synetro.InventoryManager.PersistableState"]["items"];
         Assert.Equal(5, (int)items["Life"]);
         Assert.Equal(5, (int)items["TournamentLife"]);
     }
@@ -71,8 +85,7 @@ public class BootTests
     [Fact]
     public void ReturningPlayerGoesToTheMainMap()
     {
-        var save = NewSaveFolder();
-        File.WriteAllText(Path.Combine(save, "settings.json"), ReturningPlayer);
+        var save = SaveWith(ReturningPlayer);
         var trace = Host(save);
 
         Assert.True(IndexOf(trace, "[flow] BootFlow ended") < IndexOf(trace, "[view] MainMapView shown"));

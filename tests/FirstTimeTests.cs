@@ -30,7 +30,7 @@ public class FirstTimeTests
         int map = BootTests.IndexOf(trace, "[view] MainMapView shown");
         Assert.True(BootTests.IndexOf(trace, "[view] CinematicIntroView closed (null)") < BootTests.IndexOf(trace, "[view] LevelCompletedView shown"));
         Assert.True(map < BootTests.IndexOf(trace, "[view] LevelStartView shown") && map < BootTests.IndexOf(trace, "[view] LoadingScreenView shown"));
-        Assert.Equal(new JArray(120), JObject.Parse(File.ReadAllText(Path.Combine(save, "settings.json")))["LevelDatabase.PersistableState"]["completedPoints"]["Main"]);
+        Assert.Equal(new JArray(120), BootTests.Settings(save)["LevelDatabase.PersistableState"]["completedPoints"]["Main"]);
 
         trace = BootTests.Host(save);
         BootTests.IndexOf(trace, "[view] MainMapView shown");

@@ -22,11 +22,6 @@ public class GateTests
         return BootTests.Host(save, PlayTheGate.Concat(input).ToArray());
     }
 
-    private static JObject Settings(string save)
-    {
-        return JObject.Parse(File.ReadAllText(Path.Combine(save, "settings.json")));
-    }
-
     [Fact]
     public void BeatingTheGateLevelOpensTheGateAndWalksOnToTheNextLevel()
     {
@@ -40,7 +35,7 @@ public class GateTests
         Assert.Equal(new[] { "[view] GateView shown", "[view] GateView closed (Continue)", "[view] GateUnlockedView shown",
             "[view] GateUnlockedView closed (0)", "[flow] GateLevelFlow ended", "[flow] NormalLevelFlow started", "[view] LevelStartView shown" },
             trace.Skip(map + 2).Take(7));
-        var settings = Settings(save);
+        var settings = BootTests.Settings(save);
         Assert.Equal(new JArray(12), settings["GateManager.PersistableState"]["keys"]);
         Assert.Equal(13, settings["LevelDatabase.PersistableState"]["completedPoints"]["Main"].Count());
     }
@@ -57,7 +52,7 @@ public class GateTests
         // The map offers the closed gate again.
         Assert.True(map < System.Array.LastIndexOf(trace, "[view] GateView shown"));
         Assert.DoesNotContain("[flow] NormalLevelFlow started", trace);
-        var settings = Settings(save);
+        var settings = BootTests.Settings(save);
         Assert.Empty(settings["GateManager.PersistableState"]["keys"]);
         Assert.Equal(12, settings["LevelDatabase.PersistableState"]["completedPoints"]["Main"].Count());
         Assert.Equal(4, (int)settings["Synetro.InventoryManager.PersistableState"]["items"]["Life"]);

@@ -11,10 +11,8 @@ public class MapTests
     /// A save folder whose player has the lives and the best points of the levels completed so far.
     private static string Save(int lives, params int[] points)
     {
-        var folder = BootTests.NewSaveFolder();
-        File.WriteAllText(Path.Combine(folder, "settings.json"), "{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": " + lives +
+        return BootTests.SaveWith("{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": " + lives +
             " } }, \"LevelDatabase.PersistableState\": { \"completedPoints\": { \"Main\": [" + string.Join(",", points) + "] } } }");
-        return folder;
     }
 
     /// The main map's view, built in this process and not shown, with the map spawned for a player with these points.

@@ -11,22 +11,15 @@ public class OneLifeChallengeTests
     /// A returning player who has completed this many of the challenge's three levels (each with level 3's board).
     private static string Save(int completed)
     {
-        var save = BootTests.NewSaveFolder();
-        File.WriteAllText(Path.Combine(save, "settings.json"), @"{
+        return BootTests.SaveWith(@"{
   ""Synetro.InventoryManager.PersistableState"": { ""items"": { ""Life"": 5 } },
   ""DailyQuestManager.PersistableState"": { ""welcomeShown"": true },
   ""LevelDatabase.PersistableState"": { ""completedPoints"": { ""Main"": [ 100 ], ""OneLifeChallenge"": [" + string.Join(",", Enumerable.Repeat(0, completed)) + "] } } }");
-        return save;
     }
 
     private static string[] Host(string save, int dot, params string[] input)
     {
         return BootTests.Host(save, new[] { "tap MainMapButtonsView ButtonOneLifeChallengeClicked", "tap LevelDot Clicked " + dot, "tap LevelStartView PlayClicked", "wait 2" }.Concat(input).ToArray());
-    }
-
-    private static JObject Settings(string save)
-    {
-        return JObject.Parse(File.ReadAllText(Path.Combine(save, "settings.json")));
     }
 
     [Fact]
@@ -41,7 +34,7 @@ public class OneLifeChallengeTests
         // Only the next level's dot starts a level.
         Assert.Equal(new[] { "[flow] OneLifeChallengeLevelFlow started", "[view] LevelStartView shown" }, trace.Skip(map + 1).Take(2));
         Assert.Equal(2, trace.Count(l => l == "[flow] OneLifeChallengeLevelFlow started"));
-        var settings = Settings(save);
+        var settings = BootTests.Settings(save);
         Assert.Single(settings["LevelDatabase.PersistableState"]["completedPoints"]["OneLifeChallenge"]);
         Assert.Equal(5, (int)settings["Synetro.InventoryManager.PersistableState"]["items"]["Life"]);
     }
@@ -53,14 +46,14 @@ public class OneLifeChallengeTests
         var trace = BootTests.Host(save, "tap MainMapButtonsView ButtonOneLifeChallengeClicked", "tap LevelDot Clicked 1", "tap LevelStartView CloseClicked");
         BootTests.IndexOf(trace, "[flow] OneLifeChallengeLevelFlow ended");
         Assert.DoesNotContain("[view] GameView shown", trace);
-        Assert.Single(Settings(save)["LevelDatabase.PersistableState"]["completedPoints"]["OneLifeChallenge"]);
+        Assert.Single(BootTests.Settings(save)["LevelDatabase.PersistableState"]["completedPoints"]["OneLifeChallenge"]);
 
         trace = Host(save, 1, "tap Tile Clicked 5", "tap Tile Clicked 7", "tap Tile Clicked 10", "tap Tile Clicked 0", "tap ExtraMoveAdView DismissClicked", "wait 3", "tap LevelDot Clicked 1");
 
         Assert.True(BootTests.IndexOf(trace, "[view] ExtraMoveAdView closed (0)") < System.Array.LastIndexOf(trace, "[view] OneLifeChallengeMapView shown"));
         Assert.DoesNotContain("[view] LevelFailedView shown", trace);
         Assert.Single(trace, l => l == "[flow] OneLifeChallengeLevelFlow started");
-        var settings = Settings(save);
+        var settings = BootTests.Settings(save);
         Assert.Empty(settings["LevelDatabase.PersistableState"]["completedPoints"]["OneLifeChallenge"]);
         Assert.Equal(4, (int)settings["Synetro.InventoryManager.PersistableState"]["items"]["Life"]);
     }

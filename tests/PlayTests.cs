@@ -20,22 +20,11 @@ public class PlayTests
 
     private const string PlayLevel3 = "tap LevelDot Clicked 2";
 
-    private static string ReturningSave(string settings)
-    {
-        var save = BootTests.NewSaveFolder();
-        File.WriteAllText(Path.Combine(save, "settings.json"), settings);
-        return save;
-    }
-
-    private static JObject Settings(string save)
-    {
-        return JObject.Parse(File.ReadAllText(Path.Combine(save, "settings.json")));
-    }
 
     [Fact]
     public void WinningALevelShowsItsResultAndUnlocksTheNext()
     {
-        var save = ReturningSave(TwoLevelsCompleted);
+        var save = BootTests.SaveWith(TwoLevelsCompleted);
         var trace = BootTests.Host(save, PlayLevel3, "tap LevelStartView PlayClicked", "wait 2",
             "tap Tile Clicked 7", "tap Tile Clicked 0", "tap Tile Clicked 2", "tap LevelCompletedView ContinueClicked", "wait 3");
 
@@ -46,7 +35,7 @@ public class PlayTests
         // Back on the map, the next level is unlocked and its start view opens.
         Assert.Equal("[flow] NormalLevelFlow started", trace[map + 2]);
         Assert.DoesNotContain(trace, l => l.StartsWith("Exception"));
-        var settings = Settings(save);
+        var settings = BootTests.Settings(save);
         // 100 points from ten pieces, and 20 for the one move left.
         Assert.Equal(new JArray(100, 120, 120), settings["LevelDatabase.PersistableState"]["completedPoints"]["Main"]);
         Assert.Equal(4, (int)settings["AchievementsManager.PersistableState"]["progress"]["ClearRedPieces"]);
@@ -56,7 +45,7 @@ public class PlayTests
     [Fact]
     public void RunningOutOfMovesFailsTheLevelAndCostsALife()
     {
-        var save = ReturningSave(TwoLevelsCompleted);
+        var save = BootTests.SaveWith(TwoLevelsCompleted);
         var trace = BootTests.Host(save, PlayLevel3, "tap LevelStartView PlayClicked", "wait 2",
             "tap Tile Clicked 5", "tap Tile Clicked 7", "tap Tile Clicked 10", "tap Tile Clicked 0",
             "tap ExtraMoveAdView OnWatchAdButtonClick", "tap LevelFailedView ReplayClicked", "tap LevelStartView PlayClicked", "wait 2",
@@ -66,13 +55,13 @@ public class PlayTests
         int failed = BootTests.IndexOf(trace, "[view] LevelFailedView closed (ReplayLevel)");
         // The replay starts from the level's own board: the winning taps win again.
         Assert.True(offer < failed && failed < BootTests.IndexOf(trace, "[view] LevelCompletedView shown"));
-        Assert.Equal(4, (int)Settings(save)["Synetro.InventoryManager.PersistableState"]["items"]["Life"]);
+        Assert.Equal(4, (int)BootTests.Settings(save)["Synetro.InventoryManager.PersistableState"]["items"]["Life"]);
     }
 
     [Fact]
     public void LeavingAFailedLevelReturnsToTheMapWithNothingUnlocked()
     {
-        var save = ReturningSave(TwoLevelsCompleted.Replace("\"Life\": 5", "\"Life\": 1"));
+        var save = BootTests.SaveWith(TwoLevelsCompleted.Replace("\"Life\": 5", "\"Life\": 1"));
         var trace = BootTests.Host(save, PlayLevel3, "tap LevelStartView PlayClicked", "wait 2",
             "tap Tile Clicked 5", "tap Tile Clicked 7", "tap Tile Clicked 10", "tap Tile Clicked 0", "tap ExtraMoveAdView DismissClicked",
             "tap LevelFailedView ReplayClicked", "tap NoMoreLivesView DismissClicked", "wait 3");
@@ -81,13 +70,13 @@ public class PlayTests
         Assert.True(BootTests.IndexOf(trace, "[view] LevelFailedView closed (ReplayLevel)") < noLives);
         Assert.True(noLives < BootTests.IndexOf(trace, "[flow] NormalLevelFlow ended"));
         Assert.Equal("[view] MainMapView shown", trace.Last(l => l.StartsWith("[view] MainMapView")));
-        Assert.Equal(2, Settings(save)["LevelDatabase.PersistableState"]["completedPoints"]["Main"].Count());
+        Assert.Equal(2, BootTests.Settings(save)["LevelDatabase.PersistableState"]["completedPoints"]["Main"].Count());
     }
 
     [Fact]
     public void ATapOnALonePieceUsesNoMove()
     {
-        var save = ReturningSave(TwoLevelsCompleted);
+        var save = BootTests.SaveWith(TwoLevelsCompleted);
         var trace = BootTests.Host(save, PlayLevel3, "tap LevelStartView PlayClicked", "wait 2",
             "tap Tile Clicked 3", "tap Tile Clicked 5", "tap Tile Clicked 7", "tap Tile Clicked 10");
         Assert.DoesNotContain("[view] ExtraMoveAdView shown", trace);
@@ -100,12 +89,12 @@ public class PlayTests
     [Fact]
     public void ClosingTheStartViewPlaysNothing()
     {
-        var save = ReturningSave(TwoLevelsCompleted);
+        var save = BootTests.SaveWith(TwoLevelsCompleted);
         var trace = BootTests.Host(save, PlayLevel3, "tap LevelStartView CloseClicked", "wait 2");
 
         Assert.True(BootTests.IndexOf(trace, "[view] LevelStartView closed (LevelFlowBase+LevelStartResult)") < BootTests.IndexOf(trace, "[flow] NormalLevelFlow ended"));
         Assert.DoesNotContain("[view] GameView shown", trace);
-        Assert.Equal(5, (int)Settings(save)["Synetro.InventoryManager.PersistableState"]["items"]["Life"]);
+        Assert.Equal(5, (int)BootTests.Settings(save)["Synetro.InventoryManager.PersistableState"]["items"]["Life"]);
     }
 
     private static GameLogic Game(int levelIndex, List<GameEvent> events)

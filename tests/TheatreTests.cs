@@ -13,10 +13,8 @@ public class TheatreTests
     /// A save whose player has completed the first levels, 100 points each.
     private static string Save(int levelsCompleted, string items = "")
     {
-        var save = BootTests.NewSaveFolder();
-        File.WriteAllText(Path.Combine(save, "settings.json"), "{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": 5" + items + " } }, " +
+        return BootTests.SaveWith("{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": 5" + items + " } }, " +
             "\"LevelDatabase.PersistableState\": { \"completedPoints\": { \"Main\": [" + string.Join(",", Enumerable.Repeat(100, levelsCompleted)) + "] } } }");
-        return save;
     }
 
     /// Level 3's board, top row first: RRRB / RGGY / BYBY / GBGR; the taps clear 2 and 4 pieces, then the clear-row booster
@@ -69,7 +67,7 @@ public class TheatreTests
         }
         Assert.True(hits[2] < BootTests.IndexOf(trace, "[view] LevelCompletedView shown"));
         Assert.DoesNotContain(trace, l => l.StartsWith("Exception"));
-        var completed = JObject.Parse(File.ReadAllText(Path.Combine(save, "settings.json")))["LevelDatabase.PersistableState"]["completedPoints"]["Main"];
+        var completed = BootTests.Settings(save)["LevelDatabase.PersistableState"]["completedPoints"]["Main"];
         Assert.Equal(points, (int)completed[level]);
     }
 

@@ -17,19 +17,12 @@ public class TournamentTests
 
     private static string Save(params string[] sections)
     {
-        var folder = BootTests.NewSaveFolder();
-        File.WriteAllText(Path.Combine(folder, "settings.json"), "{ " + string.Join(",\n", sections) + " }");
-        return folder;
+        return BootTests.SaveWith("{ " + string.Join(",\n", sections) + " }");
     }
 
     private static string Items(int lives, int tournamentLives)
     {
         return @"""Synetro.InventoryManager.PersistableState"": { ""items"": { ""Life"": " + lives + @", ""TournamentLife"": " + tournamentLives + " } }";
-    }
-
-    private static JObject Settings(string save)
-    {
-        return JObject.Parse(File.ReadAllText(Path.Combine(save, "settings.json")));
     }
 
     /// The tournament manager in this process, on a save with these sections.
@@ -64,7 +57,7 @@ public class TournamentTests
         Assert.True(lost < BootTests.IndexOf(trace, "[view] NoMoreLivesView shown"));
         Assert.Equal("[view] MainMapView shown", trace.Last(l => l.Contains("MapView shown")));
         Assert.DoesNotContain(trace, l => l.StartsWith("Exception"));
-        var settings = Settings(save);
+        var settings = BootTests.Settings(save);
         Assert.Equal(new JArray(120), settings["LevelDatabase.PersistableState"]["completedPoints"]["Tournament"]);
         // The kept score went to the server on the way back to the map.
         Assert.Equal(120, (int)settings["TournamentCloudManager.PersistableState"]["scores"]["0"]);
@@ -82,14 +75,14 @@ public class TournamentTests
         var views = new[] { "TournamentEndedView closed", "TournamentLeaderboardView shown", "TournamentInfoView closed", "TournamentTutorialView closed", "TournamentSelectView shown" }
             .Select(v => BootTests.IndexOf(trace, "[view] " + v + (v.EndsWith("closed") ? " (0)" : ""))).ToList();
         Assert.Equal(views.OrderBy(i => i), views);
-        var settings = Settings(save);
+        var settings = BootTests.Settings(save);
         Assert.Equal(200, (int)settings["Synetro.InventoryManager.PersistableState"]["items"]["Coin"]);
         Assert.Empty(settings["LevelDatabase.PersistableState"]["completedPoints"]["Tournament"]);
 
         trace = BootTests.Host(save, OpenTournament);
         Assert.DoesNotContain("[view] TournamentEndedView shown", trace);
         BootTests.IndexOf(trace, "[view] TournamentSelectView shown");
-        Assert.Equal(200, (int)Settings(save)["Synetro.InventoryManager.PersistableState"]["items"]["Coin"]);
+        Assert.Equal(200, (int)BootTests.Settings(save)["Synetro.InventoryManager.PersistableState"]["items"]["Coin"]);
     }
 
     [Fact]
@@ -103,7 +96,7 @@ public class TournamentTests
         Assert.True(BootTests.IndexOf(trace, "[view] TournamentMapView shown") < error);
         Assert.Equal("[view] MainMapView shown", trace.Last(l => l.Contains("MapView shown")));
         Assert.DoesNotContain("[view] TournamentSelectView shown", trace);
-        Assert.Equal(120, (int)Settings(save)["TournamentManager.PersistableState"]["unsubmittedScore"]["Score"]);
+        Assert.Equal(120, (int)BootTests.Settings(save)["TournamentManager.PersistableState"]["unsubmittedScore"]["Score"]);
     }
 
     [Fact]

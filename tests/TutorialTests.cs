@@ -13,16 +13,9 @@ public class TutorialTests
     /// Levels 15 and 16 (indices 14 and 15, level dots 13 and 14 past the gate dot) have tutorials, on level 3's board: RRRB / RGGY / BYBY / GBGR.
     private static string Save(int levelsCompleted)
     {
-        var save = BootTests.NewSaveFolder();
-        File.WriteAllText(Path.Combine(save, "settings.json"), "{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": 5 } }, " +
+        return BootTests.SaveWith("{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": 5 } }, " +
             "\"DailyQuestManager.PersistableState\": { \"welcomeShown\": true }, \"LevelDatabase.PersistableState\": { \"completedPoints\": { \"Main\": [" +
             string.Join(",", Enumerable.Repeat(100, levelsCompleted)) + "] } } }");
-        return save;
-    }
-
-    private static JObject Settings(string save)
-    {
-        return JObject.Parse(File.ReadAllText(Path.Combine(save, "settings.json")));
     }
 
     [Fact]
@@ -47,7 +40,7 @@ public class TutorialTests
         Assert.Single(trace, l => l == "[view] TutorialView shown");
         Assert.Equal(2, trace.Count(l => l == "[view] GameView shown"));
         Assert.DoesNotContain("[view] BuyShopItemView shown", trace);
-        var settings = Settings(save);
+        var settings = BootTests.Settings(save);
         Assert.Equal(new JArray("Level 15"), settings["GameStatsManager.PersistableState"]["tutorialsSeen"]);
         // 40 for the red group, 40 for the bottom row (the booster was free), 30 for GGG, 40 for the 2 moves left.
         Assert.Equal(150, (int)settings["LevelDatabase.PersistableState"]["completedPoints"]["Main"][14]);
@@ -68,7 +61,7 @@ public class TutorialTests
         Assert.True(BootTests.IndexOf(trace, "[text] Now tap the tile you want to clear!") < BootTests.IndexOf(trace, "[view] AftermathView shown"));
         Assert.Equal(3, trace.Count(l => l == "[view] TutorialStepView closed (0)"));
         // 40 for the red group, 10 for the red piece, then free play: 30 for GGG and 40 for four blues, and 20 for the move left.
-        Assert.Equal(140, (int)Settings(save)["LevelDatabase.PersistableState"]["completedPoints"]["Main"][15]);
+        Assert.Equal(140, (int)BootTests.Settings(save)["LevelDatabase.PersistableState"]["completedPoints"]["Main"][15]);
     }
 
     [Fact]

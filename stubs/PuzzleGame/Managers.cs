@@ -223,10 +223,12 @@ public class VipManager
 
     public static VipManager CreateInstance() { return Instance = new VipManager(); }
 
-    public void UserBoughtVipSubscription() { throw new NotImplementedException(); }
+    private bool isVip;
 
-    /// VIP is a subscription, and nothing is ever paid for here.
-    public bool UserIsVip() { return false; }
+    /// Only a bought subscription makes the player VIP, and nothing is ever paid for here.
+    public void UserBoughtVipSubscription() { isVip = true; }
+
+    public bool UserIsVip() { return isVip; }
 }
 
 [Synetro.ConfigProvider("VipProgramConfig")]
