@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using Synetro;
 using UnityEngine;
 using VelviNia.Foundation;

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Fibers;
-using Newtonsoft.Json.Linq;
 using Synetro;
 using UnityEngine;
 using Xunit;
