@@ -8,7 +8,7 @@ public class BoosterButton : MonoBehaviour
 {
     public bool Disabled;
     /// <summary>
-    /// Used without taking one of the player's boosters.
+    /// Its next use takes none of the player's boosters.
     /// </summary>
     public bool Free;
     public InventoryItem BoosterId;

@@ -61,6 +61,14 @@ public class GameMaskOverlay
         return cutout;
     }
 
+    /// <summary>
+    /// A tap on the target gets through while the overlay is off, or where a cutout stands over it.
+    /// </summary>
+    public bool Allows(Transform target)
+    {
+        return !IsEnabled || Cutouts.Exists(c => c.WorldPosition == target.position);
+    }
+
     public void RemoveCutout(MaskOverlayCutout cutout)
     {
         Cutouts.Remove(cutout);

@@ -20,6 +20,10 @@ public class GameMenu : UIView
     [SerializeField] private Animation cameraAnimation;
     [SerializeField] private ScoreBarView scoreBar;
     private readonly List<BoosterButton> boosterButtons = new List<BoosterButton>();
+    /// <summary>
+    /// Each booster button's place in the menu, in the order of the in-game boosters.
+    /// </summary>
+    [SerializeField] private List<Vector3> boosterButtonPlaces;
     [SerializeField] private Instantiator theatre;
 
     public ScoreBarView ScoreBar { get { return scoreBar; } }
@@ -38,6 +42,7 @@ public class GameMenu : UIView
         {
             var button = Prefabs.Create<BoosterButton>(transform);
             button.BoosterId = boosterId;
+            button.transform.localPosition = boosterButtonPlaces[boosterButtons.Count];
             boosterButtons.Add(button);
         }
     }

@@ -206,19 +206,21 @@ public class GameView : UIView
     }
 
     /// <summary>
-    /// A booster button's tap, taken while the level waits for a move.
+    /// A booster button's tap, taken while the level waits for a move and no tutorial's overlay
+    /// masks the button.
     /// </summary>
     private void BoosterClicked(BoosterButton button)
     {
-        if (!paused && playFiber.IsTerminated && Session.State == LevelSession.SessionState.Playing)
+        var overlay = GameMaskOverlay.Instance;
+        if (!paused && playFiber.IsTerminated && Session.State == LevelSession.SessionState.Playing && (overlay == null || overlay.Allows(button.transform)))
         {
             playFiber.Start(UseBooster(button));
         }
     }
 
     /// <summary>
-    /// With none left and the button not free, the booster is for sale; otherwise it takes effect
-    /// and the board settles as after a move.
+    /// With none left and the button not free, the booster is for sale; otherwise it takes effect,
+    /// a free one only this once, and the board settles as after a move.
     /// </summary>
     private IEnumerator UseBooster(BoosterButton button)
     {
@@ -229,6 +231,7 @@ public class GameView : UIView
         else
         {
             yield return gameLogic.BoosterRunner.RunBooster(button.BoosterId, !button.Free);
+            button.Free = false;
             yield return ResolveMove();
         }
     }

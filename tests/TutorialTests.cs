@@ -10,9 +10,9 @@ using Xunit;
 public class TutorialTests
 {
     /// Levels 15 and 16 (indices 14 and 15, level dots 13 and 14 past the gate dot) have tutorials, on level 3's board: RRRB / RGGY / BYBY / GBGR.
-    private static string Save(int levelsCompleted)
+    private static string Save(int levelsCompleted, string items = "")
     {
-        return BootTests.SaveWith("{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": 5 } }, " +
+        return BootTests.SaveWith("{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": 5" + items + " } }, " +
             "\"DailyQuestManager.PersistableState\": { \"welcomeShown\": true }, \"LevelDatabase.PersistableState\": { \"completedPoints\": { \"Main\": [" +
             string.Join(",", Enumerable.Repeat(100, levelsCompleted)) + "] } } }");
     }
@@ -33,12 +33,14 @@ public class TutorialTests
         Assert.DoesNotContain(booster, trace);
 
         trace = BootTests.Host(save, start.Concat(new[] { "tap TutorialView Dismiss", "tap Tile Clicked 5", "tap Tile Clicked 0", "tap BoosterButton Clicked 0",
-            "tap Tile Clicked 0", "tap Tile Clicked 12", "tap Tile Clicked 8", "wait 2", "tap LevelCompletedView ContinueClicked", "wait 2",
+            "tap Tile Clicked 0", "tap Tile Clicked 12", "tap BoosterButton Clicked 0", "tap BuyShopItemView CloseClicked", "tap Tile Clicked 8", "wait 2",
+            "tap LevelCompletedView ContinueClicked", "wait 2",
             "tap LevelStartView CloseClicked", "tap LevelDot Clicked 13", "tap LevelStartView PlayClicked", "wait 2" }).ToArray());
         Assert.True(BootTests.IndexOf(trace, move) < BootTests.IndexOf(trace, booster) && BootTests.IndexOf(trace, booster) < BootTests.IndexOf(trace, "[view] AftermathView shown"));
         Assert.Single(trace, l => l == "[view] TutorialView shown");
         Assert.Equal(2, trace.Count(l => l == "[view] GameView shown"));
-        Assert.DoesNotContain("[view] BuyShopItemView shown", trace);
+        // The step's booster was free for its one use; with none held, the next goes to the shop.
+        Assert.Single(trace, l => l == "[view] BuyShopItemView shown");
         var settings = BootTests.Settings(save);
         Assert.Equal(new JArray("Level 15"), settings["GameStatsManager.PersistableState"]["tutorialsSeen"]);
         // 40 for the red group, 40 for the bottom row (the booster was free), 30 for GGG, 40 for the 2 moves left.
@@ -48,19 +50,21 @@ public class TutorialTests
     [Fact]
     public void AStepTutorialTakesOnlyItsActiveCellsClosesItsTapToContinueOnTheDismissAreaAndEndsWithTheBoardFree()
     {
-        var save = Save(15);
+        var save = Save(15, ", \"BoosterClearHorizontal\": 1");
         // Level 16's steps: tap to continue, a tap on the red group, the clear-single booster on the red piece at the bottom right.
         string[] start = { "tap LevelDot Clicked 14", "tap LevelStartView PlayClicked", "wait 2", "tap Tile Clicked 5", "tap TutorialStepView Dismiss", "tap Tile Clicked 5" };
         var trace = BootTests.Host(save, start);
         Assert.True(BootTests.IndexOf(trace, "[view] TutorialStepView closed (0)") < BootTests.IndexOf(trace, "[text] Tap the red group!"));
         Assert.Single(trace, l => l == "[view] TutorialStepView closed (0)");
 
-        trace = BootTests.Host(save, start.Concat(new[] { "tap Tile Clicked 0", "tap BoosterButton Clicked 2", "tap Tile Clicked 0", "tap Tile Clicked 15",
+        trace = BootTests.Host(save, start.Concat(new[] { "tap Tile Clicked 0", "tap BoosterButton Clicked 0", "tap BoosterButton Clicked 2", "tap Tile Clicked 0", "tap Tile Clicked 15",
             "tap Tile Clicked 4", "tap Tile Clicked 6", "wait 2", "tap LevelCompletedView ContinueClicked" }).ToArray());
         Assert.True(BootTests.IndexOf(trace, "[text] Now tap the tile you want to clear!") < BootTests.IndexOf(trace, "[view] AftermathView shown"));
         Assert.Equal(3, trace.Count(l => l == "[view] TutorialStepView closed (0)"));
         // 40 for the red group, 10 for the red piece, then free play: 30 for GGG and 40 for four blues, and 20 for the move left.
         Assert.Equal(140, (int)BootTests.Settings(save)["LevelDatabase.PersistableState"]["completedPoints"]["Main"][15]);
+        // The overlay let through only the step's booster: the clear-row one held was refused.
+        Assert.Equal(1, (int)BootTests.Settings(save)["Synetro.InventoryManager.PersistableState"]["items"]["BoosterClearHorizontal"]);
     }
 
     [Fact]
