@@ -114,11 +114,13 @@ public class TournamentMapView : UIView, MapStreamer.IDataProvider, TournamentLo
 
 	/// <summary>
 	/// After the ending flow, the startup sequence runs again so the player can join the next
-	/// round.
+	/// round, without the level the map was opened with: it opens the new round's highest unlocked
+	/// level.
 	/// </summary>
 	private IEnumerator EndSequence()
 	{
 		yield return this.Manager.EndFlow(this);
+		this.levelToShow = LevelProxy.Invalid;
 		yield return this.StartupSequence();
 	}
 

@@ -47,7 +47,12 @@ public class BootTests
         start.ArgumentList.Add(saveFolder);
         using (var process = Process.Start(start))
         {
-            foreach (var line in input) process.StandardInput.WriteLine(line);
+            foreach (var line in input)
+            {
+                // "sleep <seconds>": the player pauses in real time, for what runs on the real clock.
+                if (line.StartsWith("sleep ")) System.Threading.Thread.Sleep(int.Parse(line.Substring(6)) * 1000);
+                else process.StandardInput.WriteLine(line);
+            }
             process.StandardInput.Close();
             var output = process.StandardOutput.ReadToEnd();
             process.WaitForExit();

@@ -68,7 +68,7 @@ public class TournamentTests
     public void AnEndedTournamentGivesItsPrizeOnceThenOffersTheNextRound()
     {
         var save = Save(AtLevel10.Replace("] } }", "], \"Tournament\": [ 120 ] } }"), Items(5, 5),
-            @"""TournamentCloudManager.PersistableState"": { ""rank"": ""Silver"", ""endsAt"": ""2000-01-01T00:00:00Z"" }");
+            @"""TournamentCloudManager.PersistableState"": { ""rank"": ""Silver"", ""endsAt"": ""2000-01-01T00:00:00Z"", ""periodSeconds"": 3 }");
         var trace = BootTests.Host(save, OpenTournament, "tap TournamentEndedView ContinueClicked", "wait 1", "tap TournamentTutorialView ContinueClicked");
 
         var views = new[] { "TournamentEndedView closed", "TournamentLeaderboardView shown", "TournamentInfoView closed", "TournamentTutorialView closed", "TournamentSelectView shown" }
@@ -82,6 +82,14 @@ public class TournamentTests
         Assert.DoesNotContain("[view] TournamentEndedView shown", trace);
         BootTests.IndexOf(trace, "[view] TournamentSelectView shown");
         Assert.Equal(200, (int)BootTests.Settings(save)["Synetro.InventoryManager.PersistableState"]["items"]["Coin"]);
+
+        // A round of 3 s ends on the map opened with level 2 after a win: the next round starts at level 1.
+        string[] join = { "tap TournamentSelectItem JoinButtonClicked 0", "tap TournamentTutorialView ContinueClicked", "tap TournamentTutorialView ContinueClicked" },
+            win = { "tap LevelStartView PlayClicked", "wait 2", "tap Tile Clicked 7", "tap Tile Clicked 0", "tap Tile Clicked 2", "tap LevelCompletedView ContinueClicked", "wait 3" };
+        trace = BootTests.Host(save, new[] { OpenTournament }.Concat(join).Concat(win).Concat(new[] { "tap LevelStartView CloseClicked", "sleep 5", "wait 1",
+            "tap TournamentEndedView ContinueClicked", "wait 1", "tap TournamentTutorialView ContinueClicked" }).Concat(join).Concat(win).ToArray());
+        Assert.Contains("[flow] TournamentLevelFlow started", trace.Skip(Array.LastIndexOf(trace, "[view] TournamentSelectView closed (Bronze)")));
+        Assert.Equal(new JArray(120), BootTests.Settings(save)["LevelDatabase.PersistableState"]["completedPoints"]["Tournament"]);
     }
 
     [Fact]
