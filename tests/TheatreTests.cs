@@ -8,19 +8,12 @@ using Xunit;
 
 public class TheatreTests
 {
-    /// A save whose player has completed the first levels, 100 points each.
-    private static string Save(int levelsCompleted, string items = "")
-    {
-        return BootTests.SaveWith("{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": 5" + items + " } }, " +
-            "\"LevelDatabase.PersistableState\": { \"completedPoints\": { \"Main\": [" + string.Join(",", Enumerable.Repeat(100, levelsCompleted)) + "] } } }");
-    }
-
     /// Level 3's board, top row first: RRRB / RGGY / BYBY / GBGR; the taps clear 2 and 4 pieces, then the clear-row booster
     /// the bottom row's 4, and 100 points win.
     [Fact]
     public void TheCharactersIdleReactToEveryMoveAndBoosterAndLoopTheirAftermathOnAWin()
     {
-        var trace = BootTests.Host(Save(2, ", \"BoosterClearHorizontal\": 1"), "tap LevelDot Clicked 2", "tap LevelStartView PlayClicked", "wait 2",
+        var trace = BootTests.Host(TutorialTests.Save(2, ", \"BoosterClearHorizontal\": 1"), "tap LevelDot Clicked 2", "tap LevelStartView PlayClicked", "wait 2",
             "tap Tile Clicked 7", "tap Tile Clicked 0", "tap BoosterButton Clicked 0", "tap Tile Clicked 12", "tap LevelCompletedView ContinueClicked");
 
         int menu = BootTests.IndexOf(trace, "[view] GameMenu shown");
@@ -51,8 +44,8 @@ public class TheatreTests
     [InlineData(21, "BossSqueakController", "[anim] BossSqueakController action", 140, "tap Tile Clicked 1", "tap Tile Clicked 5")]
     public void EachBossActsThroughItsSceneWhenItsCounterRunsOutAndBeatingItWinsTheLevel(int level, string boss, string act, int points, params string[] win)
     {
-        var save = Save(level);
-        var trace = BootTests.Host(save, new[] { "tap DailyQuestWelcomeView DismissClicked", "tap LevelDot Clicked " + (level - 1), "tap LevelStartView PlayClicked",
+        var save = TutorialTests.Save(level);
+        var trace = BootTests.Host(save, new[] { "tap LevelDot Clicked " + (level - 1), "tap LevelStartView PlayClicked",
             "wait 2", "tap Tile Clicked 7", "tap Tile Clicked 0" }.Concat(win).Append("tap LevelCompletedView ContinueClicked").ToArray());
 
         BootTests.IndexOf(trace, "[anim] " + boss + " idle");

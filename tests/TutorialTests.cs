@@ -9,8 +9,9 @@ using Xunit;
 
 public class TutorialTests
 {
-    /// Levels 15 and 16 (indices 14 and 15, level dots 13 and 14 past the gate dot) have tutorials, on level 3's board: RRRB / RGGY / BYBY / GBGR.
-    private static string Save(int levelsCompleted, string items = "")
+    /// A save whose player has completed the first levels, 100 points each, and seen the daily quests' welcome. Levels 15 and 16
+    /// (indices 14 and 15, level dots 13 and 14 past the gate dot) have tutorials, on level 3's board: RRRB / RGGY / BYBY / GBGR.
+    internal static string Save(int levelsCompleted, string items = "")
     {
         return BootTests.SaveWith("{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": 5" + items + " } }, " +
             "\"DailyQuestManager.PersistableState\": { \"welcomeShown\": true }, \"LevelDatabase.PersistableState\": { \"completedPoints\": { \"Main\": [" +
