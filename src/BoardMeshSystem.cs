@@ -100,8 +100,10 @@ public class BoardMeshSystem : ECS.System {
             // editor.
             if (Application.isPlaying) {
                 Object.Destroy(meshObject);
+                Object.Destroy(mesh);
             } else {
                 Object.DestroyImmediate(meshObject);
+                Object.DestroyImmediate(mesh);
             }
         }
     }

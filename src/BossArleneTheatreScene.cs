@@ -45,6 +45,12 @@ public class BossArleneTheatreScene : BossTheatreScene
         }
     }
 
+    public override void EndScene()
+    {
+        base.EndScene();
+        bossRunner.OnBossProgressChanged -= OnBossProgressChanged;
+    }
+
     protected override void SetBossController()
     {
         foreach (var actor in bossActors)

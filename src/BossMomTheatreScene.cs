@@ -30,6 +30,12 @@ public class BossMomTheatreScene : BossTheatreScene
         }
     }
 
+    public override void EndScene()
+    {
+        base.EndScene();
+        bossRunner.OnBossProgressChanged -= OnBossProgressChanged;
+    }
+
     protected override void SetBossController()
     {
         foreach (var actor in bossActors)

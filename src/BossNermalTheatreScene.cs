@@ -76,9 +76,9 @@ public class BossNermalTheatreScene : BossTheatreScene
 
     private IEnumerator RemovePiece(GameLogic game, Tile tile, float delay, System.Action startedFalling)
     {
-        // Tiles without a NormalPiece return here before the delay and never call startedFalling.
+        // Tiles without a NormalPiece count as started at once, so the wait for the others ends.
         var piece = tile.Piece as NormalPiece;
-        if (piece == null) yield break;
+        if (piece == null) { startedFalling(); yield break; }
 
         yield return FiberHelper.Wait(delay);
 

@@ -32,6 +32,12 @@ public class BossSqueakTheatreScene : BossTheatreScene
         }
     }
 
+    public override void EndScene()
+    {
+        base.EndScene();
+        bossRunner.OnBossProgressChanged -= OnBossProgressChanged;
+    }
+
     /// <summary>
     /// BossSqueakLogic here is the method's type parameter and can be any BossLogic the caller
     /// passes.

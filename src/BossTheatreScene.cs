@@ -99,7 +99,7 @@ public abstract class BossTheatreScene : TheatreScene
             actor.BossController.Uninitialize();
         }
 
-        // Removes only this class's handler; subclasses subscribe their own separate methods.
+        // Removes only this class's handler; subclasses remove their own separate methods.
         bossRunner.OnBossProgressChanged -= OnBossProgressChanged;
     }
 

@@ -421,9 +421,8 @@ public class CCBTutorialRunner
 
   IEnumerator HighlightTransforms(CCBTutorialStep step, UIViewManager.UIViewState viewState, Func<IEnumerable<Transform>> transformsFunction, Vector2 cutoutSize)
   {
-    // This checks GetGoalPositions even when highlighting moves; if it is unset, the step ends at
-    // once.
-    if (GetGoalPositions == null)
+    // If the positions function is unset, the step ends at once.
+    if (transformsFunction == null)
       yield break;
 
     // Waits until the goals are fully visible, so cutouts land where the targets end up.

@@ -147,7 +147,7 @@ public static class FlowHelper
             if (session.State != LevelSession.SessionState.Failed || levelType == "one-life-challenge")
                 break;
             UIViewManager.UIViewStateGeneric<LevelFailedView> levelFailedView = UIViewManager.Instance.ShowView<LevelFailedView>();
-            GameEventManager.Instance.Emit(GameEventType.LevelCompleted, (object) level.Index);
+            GameEventManager.Instance.Emit(GameEventType.LevelFailed, (object) level.Index);
             while (levelFailedView.ClosingResult == null)
                 yield return null;
             if ((FlowHelper.PostLevelAction) levelFailedView.ClosingResult != FlowHelper.PostLevelAction.ReplayLevel)

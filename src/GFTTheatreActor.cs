@@ -23,7 +23,7 @@ public class GFTTheatreActor : TheatreActor
     [SerializeField, SpineAnimation]
     private string extraMoveSingle;
 
-    private float previousTimeScale;
+    private float previousTimeScale = 1f;
     protected GameLogic gameLogic;
 
     /// <summary>

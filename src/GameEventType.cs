@@ -5,6 +5,7 @@ public enum GameEventType
     ResetGame,
     LevelStarted,
     LevelCompleted,
+    LevelFailed,
     LevelEnd,
     [Obsolete]
     HighscoreInLevel,

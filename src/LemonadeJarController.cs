@@ -27,11 +27,11 @@ public class LemonadeJarController : MonoBehaviour
     float progressPerStage;
 
     /// <summary>
-    /// Each enable starts again from stage 0.
+    /// Each enable starts again with no stage played, so stage 0 plays when it is reached.
     /// </summary>
     private void OnEnable()
     {
-        stageIndex = 0;
+        stageIndex = -1;
     }
 
     private void Start()
@@ -67,7 +67,7 @@ public class LemonadeJarController : MonoBehaviour
         if (!spine) return;
         fillSound.Play();
         spine?.PlayAnimation(0, fillStage.TransitionAnimation, false);
-        if (fillStage.IdleAnimation != null)
+        if (!string.IsNullOrEmpty(fillStage.IdleAnimation))
         {
             spine?.AddAnimationInQueue(0, fillStage.IdleAnimation, false);
         }

@@ -65,8 +65,9 @@ public class TournamentMapView : UIView, MapStreamer.IDataProvider, TournamentLo
 		}
 		else
 		{
-			// The handler is attached only after a successful flow and is detached in
-			// ViewWillDisappear.
+			// The handler is attached only after a successful flow, once however often this runs, and
+			// is detached in ViewWillDisappear.
+			this.Manager.Cloud.TournamentEndedEvent -= this.TournamentEndedHandler;
 			this.Manager.Cloud.TournamentEndedEvent += this.TournamentEndedHandler;
 
 			UIViewManager.Instance.ShowView<TournamentViewButtons>();

@@ -156,8 +156,8 @@ public class TutorialRunner {
 
     // waits until booster state reaches a wanted state
     IEnumerator WaitForBoosterState(BoosterRunner.BoosterState boosterState) {
-        // A null state (set by Initialize) never matches, so a state left over from an earlier run
-        // cannot satisfy the wait.
+        // A null state (set by Initialize and each booster step) never matches, so a state left over
+        // from an earlier run or step cannot satisfy the wait.
         while(!lastBoosterState.HasValue || lastBoosterState.Value != boosterState) {
             yield return null;
         }
@@ -241,6 +241,7 @@ public class TutorialRunner {
                 }
                 tv.HideMessage();
             } else if (CurrentStep.dismissType == TutorialDismissType.UseBooster) {
+                lastBoosterState = null;
                 var boosterButton = HighlightBoosterButton();
                 tutorialStep.ShowBouncingFinger = true;
 

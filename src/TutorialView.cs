@@ -111,9 +111,8 @@ public class TutorialView : UIView
   public void HideMessage()
   {
     // The callback runs on every hide, including when one message is replaced by another or when
-    // the view disappears.
-    if (currentStep != null && currentStep.MessageDismissedCallback != null)
-      currentStep.MessageDismissedCallback();
+    // the view disappears. It runs once the step is cleared and hidden, so it may show the next one.
+    var step = currentStep;
 
     if(speech != null)
       speech.Hide();
@@ -124,6 +123,9 @@ public class TutorialView : UIView
     bouncingFinger.gameObject.SetActive(false);
 
     dismissArea.SetActive(false);
+
+    if (step != null && step.MessageDismissedCallback != null)
+      step.MessageDismissedCallback();
   }
 
   void Dismiss(UIEvent e)

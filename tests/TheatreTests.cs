@@ -129,6 +129,24 @@ public class TheatreTests
         Run(game.BossRunner.RunTurn(game));
         Run(game.BossRunner.RunTurn(game));
         Assert.False(counter.gameObject.activeSelf);
+
+        // Mom's jar plays its first stage when half the way is done. Squeak's scene, once it has left the stage,
+        // no longer reacts to its runner.
+        var screen = new List<string>();
+        Application.LogCallback print = (line, stack, type) => screen.Add(line);
+        Application.logMessageReceived += print;
+        var squeak = Game(21);
+        theatre.Build(squeak);
+        game = Game(19);
+        theatre.Build(game);
+        Engine.RunFrame();
+        game.Session.AddPoints(60);
+        Run(game.BossRunner.RunTurn(game));
+        squeak.Session.AddPoints(60);
+        Run(squeak.BossRunner.RunTurn(squeak));
+        Application.logMessageReceived -= print;
+        Assert.Contains("[anim] LemonadeJarController fill", screen);
+        Assert.DoesNotContain(screen, l => l.EndsWith(" match"));
         Object.Destroy(theatre.gameObject);
         Engine.RunFrame();
     }
@@ -160,6 +178,9 @@ public class TheatreTests
         jon.PlayOrderCompleted();
         Assert.Equal(new[] { "aftermath" }, Frames(jon, 10));
         Assert.True(loops > 5);
+        // An aftermath that ends unskipped leaves the actors' pace as it was.
+        Run(Aftermath.Run(Game(2)));
+        Assert.Equal(1f, jon.Spine.timeScale);
         Object.Destroy(arlene.gameObject);
         Object.Destroy(jon.gameObject);
         Engine.RunFrame();

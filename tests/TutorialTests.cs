@@ -69,6 +69,21 @@ public class TutorialTests
     }
 
     [Fact]
+    public void AMessageWhoseDismissShowsTheNextIsDismissedOnceAndLeavesTheNextUp()
+    {
+        UIViewManager.CreateInstance(null);
+        var view = UIViewManager.Instance.ShowView<TutorialView>().View;
+        var dismissed = new List<string>();
+        var next = new TutorialView.TutorialStepParameters { SpeechParameters = new TutorialSpeech.SpeechParameters(), MessageDismissedCallback = () => dismissed.Add("next") };
+        view.ShowMessage(new TutorialView.TutorialStepParameters { SpeechParameters = new TutorialSpeech.SpeechParameters(),
+            MessageDismissedCallback = () => { dismissed.Add("first"); if (dismissed.Count == 1) view.ShowMessage(next); } });
+        view.Dismiss();
+        Assert.Equal(new[] { "first" }, dismissed);
+        view.Dismiss();
+        Assert.Equal(new[] { "first", "next" }, dismissed);
+    }
+
+    [Fact]
     public void AStepsActiveCellsAreCutOutOfTheShownOverlayAndTheirTapClearsIt()
     {
         Application.persistentDataPath = BootTests.NewSaveFolder();
