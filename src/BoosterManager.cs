@@ -64,7 +64,7 @@ public class BoosterManager : BoosterManagerBase<BoosterManager>, MapPopupManage
         BoosterMetaData unlockingAt = GetBoosterUnlockingAt(unlockedLevelIndex);
         if (!unlockingAt)
             return;
-        popupFlow.AddPopup((IEnumerator) ShowPopup(unlockingAt.Id));
+        popupFlow.AddPopup(ShowPopup(unlockingAt.Id));
     }
 
     private IEnumerator ShowPopup(InventoryItem boosterId)
@@ -107,9 +107,9 @@ public class BoosterManager : BoosterManagerBase<BoosterManager>, MapPopupManage
             IsTutorial = false,
             AnimateRewards = buyBoosterParams.AnimateRewards
         };
-        UIViewManager.UIViewStateGeneric<BuyShopItemView> vs = UIViewManager.Instance.ShowView<BuyShopItemView>((object) viewParameters);
+        UIViewManager.UIViewStateGeneric<BuyShopItemView> vs = UIViewManager.Instance.ShowView<BuyShopItemView>(viewParameters);
         yield return vs.WaitForClose();
-        if ((int) (BuyShopItemView.Result) vs.ClosingResult == (int) BuyShopItemView.Result.Success)
+        if ((BuyShopItemView.Result) vs.ClosingResult == BuyShopItemView.Result.Success)
             buyBoosterParams.BuyBoosterResult = BuyBoosterResult.Success;
         else
             buyBoosterParams.BuyBoosterResult = BuyBoosterResult.Failed;

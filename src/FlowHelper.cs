@@ -55,7 +55,7 @@ public static class FlowHelper
         Analytics.Instance.LogLevelSessionCreated(session);
         // Registered at once so the session is ended however this fiber stops, even if it is
         // killed mid-level.
-        yield return new Fiber.OnExit((Fiber.OnExitHandler) (() => session.End()));
+        yield return new Fiber.OnExit(() => session.End());
         int farthestUnlockedLevelIndex = MainProgressionManager.Instance.GetFarthestUnlockedLevelIndex();
         // The loading screen is used only past the first level and outside the FTUE. The same
         // condition gates raising its layer and closing it below.
@@ -72,12 +72,12 @@ public static class FlowHelper
             DisableAftermath = disableAftermath
         };
         Stopwatch loadingStopwatch = Stopwatch.StartNew();
-        GameView view = UIViewManager.Instance.GetView<GameView>((object) gameViewParameters);
+        GameView view = UIViewManager.Instance.GetView<GameView>(gameViewParameters);
         view.Pause();
-        UIViewLayer gameViewLayer = UIViewManager.Instance.ObtainLayer((UIView) view);
+        UIViewLayer gameViewLayer = UIViewManager.Instance.ObtainLayer(view);
         gameViewLayer.DoPreFade();
         LoadingScreenView loadingScreenView = UIViewManager.Instance.FindView<LoadingScreenView>();
-        UIViewLayer loadingScreenViewLayer = UIViewManager.Instance.GetViewLayerWithView((UIView) loadingScreenView);
+        UIViewLayer loadingScreenViewLayer = UIViewManager.Instance.GetViewLayerWithView(loadingScreenView);
         if (!ManagerRepository.Get<FTUEManager>().IsRunning && farthestUnlockedLevelIndex > 0)
             UIViewManager.Instance.MoveLayerToTop(loadingScreenViewLayer);
         // On the very first level during the FTUE, the cinematic intro stays on top of the game
@@ -85,16 +85,16 @@ public static class FlowHelper
         if (farthestUnlockedLevelIndex == 0 && ManagerRepository.Get<FTUEManager>().IsRunning)
         {
             CinematicIntroView cinematicIntroView = UIViewManager.Instance.FindView<CinematicIntroView>();
-            UIViewLayer cinematicIntroViewLayer = UIViewManager.Instance.GetViewLayerWithView((UIView) cinematicIntroView);
+            UIViewLayer cinematicIntroViewLayer = UIViewManager.Instance.GetViewLayerWithView(cinematicIntroView);
             UIViewManager.Instance.MoveLayerToTop(cinematicIntroViewLayer);
         }
-        if (!ManagerRepository.Get<FTUEManager>().IsRunning && (UnityEngine.Object) loadingScreenView != (UnityEngine.Object) null)
+        if (!ManagerRepository.Get<FTUEManager>().IsRunning && loadingScreenView != null)
         {
             int displaySeconds = loadingScreenView.GetDisplaySecondsForLevelProgress(PuzzleGame.PlayerState.FarthestUnlockedLevelHumanNumber);
             loadingStopwatch.Stop();
             // Waits out the rest of the display time. For example, 3 s display, 0.8 s spent
             // loading and a 0.5 s fade leaves a 1.7 s wait.
-            yield return FiberHelper.Wait((float) ((double) displaySeconds - loadingStopwatch.Elapsed.TotalSeconds - (double) UIViewManager.defaultFadeDuration));
+            yield return FiberHelper.Wait((float) (displaySeconds - loadingStopwatch.Elapsed.TotalSeconds - UIViewManager.defaultFadeDuration));
         }
         if (farthestUnlockedLevelIndex > 0 && !ManagerRepository.Get<FTUEManager>().IsRunning)
         {
@@ -110,20 +110,20 @@ public static class FlowHelper
         if (ManagerRepository.Get<FTUEManager>().IsRunning)
             ManagerRepository.Get<FTUEManager>().DisableGameplayCameras();
         bool playEnded = false;
-        view.PlayEnded += (System.Action) (() => playEnded = true);
+        view.PlayEnded += () => playEnded = true;
         while (true)
         {
-            GameEventManager.Instance.Emit(GameEventType.LevelStarted, (object) level.Index);
+            GameEventManager.Instance.Emit(GameEventType.LevelStarted, level.Index);
             // Reset on every attempt so that a replay waits for its own PlayEnded event.
             playEnded = false;
             while (!playEnded)
-                yield return (object) null;
+                yield return null;
             // A completed level without a result screen falls through to the state check below and
             // leaves the loop there.
             if (session.State == LevelSession.SessionState.Completed && gameViewParameters.ShowLevelResult)
             {
-                UIViewManager.UIViewStateGeneric<LevelCompletedView> levelCompletedView = UIViewManager.Instance.ShowView<LevelCompletedView>((object) session);
-                GameEventManager.Instance.Emit(GameEventType.LevelCompleted, (object) level.Index);
+                UIViewManager.UIViewStateGeneric<LevelCompletedView> levelCompletedView = UIViewManager.Instance.ShowView<LevelCompletedView>(session);
+                GameEventManager.Instance.Emit(GameEventType.LevelCompleted, level.Index);
                 yield return levelCompletedView.WaitForClose();
                 break;
             }
@@ -147,7 +147,7 @@ public static class FlowHelper
             if (session.State != LevelSession.SessionState.Failed || levelType == "one-life-challenge")
                 break;
             UIViewManager.UIViewStateGeneric<LevelFailedView> levelFailedView = UIViewManager.Instance.ShowView<LevelFailedView>();
-            GameEventManager.Instance.Emit(GameEventType.LevelFailed, (object) level.Index);
+            GameEventManager.Instance.Emit(GameEventType.LevelFailed, level.Index);
             while (levelFailedView.ClosingResult == null)
                 yield return null;
             if ((FlowHelper.PostLevelAction) levelFailedView.ClosingResult != FlowHelper.PostLevelAction.ReplayLevel)
@@ -160,10 +160,10 @@ public static class FlowHelper
             }
             if (InventoryManager.Instance.Lives > 0)
             {
-                LevelFlowBase.LevelStartResult replayLevelResult = (LevelFlowBase.LevelStartResult) null;
+                LevelFlowBase.LevelStartResult replayLevelResult = null;
                 // The board is rebuilt 0.4 s in, while the start view is open, so it is ready when
                 // the player confirms.
-                yield return FiberHelper.RunParallel(FiberHelper.RunDelayed(0.4f, (System.Action) (() => view.RebuildLevel())), FlowHelper.WaitForLevelStartView(level, (Action<LevelFlowBase.LevelStartResult>) (r => replayLevelResult = r)));
+                yield return FiberHelper.RunParallel(FiberHelper.RunDelayed(0.4f, () => view.RebuildLevel()), FlowHelper.WaitForLevelStartView(level, r => replayLevelResult = r));
                 if (!replayLevelResult.wantToPlay)
                 {
                     break;
@@ -174,7 +174,7 @@ public static class FlowHelper
                     if (replayLevelResult.selectedBoosters != null)
                     {
                         session.StartingBoosters.Clear();
-                        session.StartingBoosters.AddRange((IEnumerable<LevelFlowBase.SelectedBooster>) replayLevelResult.selectedBoosters);
+                        session.StartingBoosters.AddRange(replayLevelResult.selectedBoosters);
                     }
                     view.RestartLevel();
                 }
@@ -194,7 +194,7 @@ public static class FlowHelper
         }
         else if (session.State == LevelSession.SessionState.Failed)
             action = gameViewParameters.PostLevelAction;
-        GameEventManager.Instance.Emit(GameEventType.LevelEnd, (object) level.Index);
+        GameEventManager.Instance.Emit(GameEventType.LevelEnd, level.Index);
         ManagerRepository.Get<AdManager>().RequestSceneTransitionInterstitial();
         ManagerRepository.Get<CloudSynchronizer>().SyncCloud();
         LevelProxy nextLevel = GetNextLevelToPlay(level, action);
@@ -207,7 +207,7 @@ public static class FlowHelper
     /// </summary>
     public static IEnumerator WaitForLevelStartView(LevelProxy level, Action<LevelFlowBase.LevelStartResult> whenDone)
     {
-        UIViewManager.UIViewStateGeneric<LevelStartView> vs = UIViewManager.Instance.ShowView<LevelStartView>((object) new LevelStartView.Input()
+        UIViewManager.UIViewStateGeneric<LevelStartView> vs = UIViewManager.Instance.ShowView<LevelStartView>(new LevelStartView.Input()
         {
             levelToPlay = level
         });

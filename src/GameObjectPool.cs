@@ -20,7 +20,7 @@ public class GameObjectPool {
     /// Allocate some objects.
     public void Alloc(int amount) {
         for (int i = 0; i < amount; ++i) {
-            var obj = Object.Instantiate(prefab) as GameObject;
+            var obj = Object.Instantiate(prefab);
             // New objects go through Destroy so they enter the pool already deactivated and
             // unparented.
             Destroy(obj);

@@ -99,7 +99,7 @@ public class NormalLevelFlow : LevelFlowBase
                 // highscore.
                 if (LeaderboardManager.Instance.GetNumberOfScores(levelProgress) >= 2 && LeaderboardManager.Instance.GetPlacement(levelProgress) == 1)
 #pragma warning disable CS0612
-                    GameEventManager.Instance.Emit(GameEventType.HighscoreInLevel, (object) levelProgress);
+                    GameEventManager.Instance.Emit(GameEventType.HighscoreInLevel, levelProgress);
 #pragma warning restore CS0612
             }, 
             true,

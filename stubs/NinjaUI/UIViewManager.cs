@@ -174,7 +174,7 @@ public class UIViewManager
         view.state.IsClosed = true;
         var layer = GetViewLayerWithView(view);
         layers.Remove(layer);
-        UnityEngine.Object.Destroy(layer != null ? (UnityEngine.Object)layer.gameObject : view.gameObject);
+        UnityEngine.Object.Destroy(layer != null ? layer.gameObject : view.gameObject);
         Trace();
         Debug.Log("[view] " + view.GetType().Name + " closed (" + (result ?? "null") + ")");
     }
