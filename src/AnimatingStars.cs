@@ -77,7 +77,7 @@ public class AnimatingStars : MonoBehaviour
     gameObject.SetActive(false);
   }
 
-  public IEnumerator AnimateStars(int num)
+  public IEnumerator AnimateStars(int starCount)
   {
     gameObject.SetActive(true);
 
@@ -87,9 +87,9 @@ public class AnimatingStars : MonoBehaviour
 
     var v = SingletonAsset<LevelVisuals>.Instance.levelResultVisuals;
 
-    // num must not exceed the number of stars; zero gives an empty run that finishes at once.
-    IEnumerator[] enums = new IEnumerator[num];
-    for (int i = 0; i < num; i++)
+    // starCount must not exceed the number of stars; zero gives an empty run that finishes at once.
+    IEnumerator[] enums = new IEnumerator[starCount];
+    for (int i = 0; i < starCount; i++)
     {
       // Star 1 starts at once, star 2 after starAnimationDuration, and every later star after
       // starAnimationDuration2.

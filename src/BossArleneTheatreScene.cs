@@ -63,13 +63,9 @@ public class BossArleneTheatreScene : BossTheatreScene
         }
     }
 
-    /// <summary>
-    /// BossArleneLogic here is the method's type parameter, not the class. The method returns
-    /// whatever logic type the caller asks for.
-    /// </summary>
-    protected override BossArleneLogic GetBossLogic<BossArleneLogic>()
+    protected override T GetBossLogic<T>()
     {
-        return bossArleneController.GetLogic<BossArleneLogic>();
+        return bossArleneController.GetLogic<T>();
     }
 
     protected override void InitializeBossLogic()

@@ -17,13 +17,9 @@ public class BossBarkTheatreScene : BossTheatreScene
         }
     }
 
-    /// <summary>
-    /// BossBarkLogic is the method's type parameter, so this returns the logic of the type the
-    /// caller names.
-    /// </summary>
-    protected override BossBarkLogic GetBossLogic<BossBarkLogic>()
+    protected override T GetBossLogic<T>()
     {
-        return bossBarkController.GetLogic<BossBarkLogic>();
+        return bossBarkController.GetLogic<T>();
     }
 
     protected override void InitializeBossLogic()

@@ -34,11 +34,8 @@ public class BossLizTheatreScene : BossTheatreScene
         }
     }
 
-    /// <summary>
-    /// BossLizLogic is the type parameter here, not the class of that name.
-    /// </summary>
-    protected override BossLizLogic GetBossLogic<BossLizLogic>()
+    protected override T GetBossLogic<T>()
     {
-        return bossLizController.GetLogic<BossLizLogic>();
+        return bossLizController.GetLogic<T>();
     }
 }

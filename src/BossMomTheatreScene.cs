@@ -48,9 +48,9 @@ public class BossMomTheatreScene : BossTheatreScene
         }
     }
 
-    protected override BossMomLogic GetBossLogic<BossMomLogic>()
+    protected override T GetBossLogic<T>()
     {
-        return bossMomController.GetLogic<BossMomLogic>();
+        return bossMomController.GetLogic<T>();
     }
 
     protected override void InitializeBossLogic()

@@ -34,9 +34,9 @@ public class BossNermalTheatreScene : BossTheatreScene
         GetBossLogic<BossNermalLogic>().ModifyTiles = ModifyTiles;
     }
 
-    protected override BossNermalLogic GetBossLogic<BossNermalLogic>()
+    protected override T GetBossLogic<T>()
     {
-        return bossNermalController.GetLogic<BossNermalLogic>();
+        return bossNermalController.GetLogic<T>();
     }
 
     private IEnumerator ModifyTiles(GameLogic game, List<Tile> tiles)
@@ -96,10 +96,10 @@ public class BossNermalTheatreScene : BossTheatreScene
 
         startedFalling();
 
-        var invulnerableMoveLeft = Random.value < 0.5f;
-        var totalRotation = invulnerableMoveLeft ? 860f : -860f;
+        var moveLeft = Random.value < 0.5f;
+        var totalRotation = moveLeft ? 860f : -860f;
         var sourcePosition = piece.transform.position;
-        var targetPosition = piece.transform.position + (invulnerableMoveLeft ? Vector3.left : Vector3.right) * 200f;
+        var targetPosition = piece.transform.position + (moveLeft ? Vector3.left : Vector3.right) * 200f;
         var totalfallDistance = 800f;
         yield return FiberAnimation.Animate(1.2f,
             (t) =>

@@ -38,13 +38,9 @@ public class BossSqueakTheatreScene : BossTheatreScene
         bossRunner.OnBossProgressChanged -= OnBossProgressChanged;
     }
 
-    /// <summary>
-    /// BossSqueakLogic here is the method's type parameter and can be any BossLogic the caller
-    /// passes.
-    /// </summary>
-    protected override BossSqueakLogic GetBossLogic<BossSqueakLogic>()
+    protected override T GetBossLogic<T>()
     {
-        return bossSqueakController.GetLogic<BossSqueakLogic>();
+        return bossSqueakController.GetLogic<T>();
     }
 
     protected override void SetBossController()

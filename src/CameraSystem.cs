@@ -74,13 +74,13 @@ public class CameraSystem : ECS.System {
         var boardWorldMin = RootToWorld(visualMin);
         var boardWorldMax = RootToWorld(visualMax);
         var boardWorldSize = (Vector2) (boardWorldMax - boardWorldMin);
-        var tmp = new Vector3(boardArea.Size.x*0.5f, boardArea.Size.y*0.5f, 0);
+        var halfAreaSize = new Vector3(boardArea.Size.x*0.5f, boardArea.Size.y*0.5f, 0);
 
-        var worldMin = boardArea.transform.TransformPoint(-tmp);
-        var worldMax = boardArea.transform.TransformPoint(tmp);
+        var worldMin = boardArea.transform.TransformPoint(-halfAreaSize);
+        var worldMax = boardArea.transform.TransformPoint(halfAreaSize);
         var worldSize = (Vector2) (worldMax - worldMin);
 
-        var worldBoardSize = new Vector3(visualMin.x, visualMin.y, 0);
+        var boardRootMin = new Vector3(visualMin.x, visualMin.y, 0);
         var boardAspect = boardWorldSize.Aspect();
         var worldAspect = worldSize.Aspect();
 
@@ -89,11 +89,11 @@ public class CameraSystem : ECS.System {
         if (boardAspect > worldAspect) {
             var scale = worldSize.x / boardWorldSize.x;
             Root.localScale = Vector3.one * scale;
-            Root.position = worldMin - worldBoardSize * scale + new Vector3(0, worldSize.y * .5f - boardWorldSize.y * 0.5f * scale, 0);
+            Root.position = worldMin - boardRootMin * scale + new Vector3(0, worldSize.y * .5f - boardWorldSize.y * 0.5f * scale, 0);
         } else {
             var scale = worldSize.y / boardWorldSize.y;
             Root.localScale = Vector3.one * scale;
-            Root.position = worldMin - worldBoardSize * scale + new Vector3(worldSize.x * .5f - boardWorldSize.x * 0.5f * scale, 0, 0);
+            Root.position = worldMin - boardRootMin * scale + new Vector3(worldSize.x * .5f - boardWorldSize.x * 0.5f * scale, 0, 0);
         }
     }
 

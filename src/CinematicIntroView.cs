@@ -203,14 +203,14 @@ public class CinematicIntroView : UIView
     private void JumpToGameplay()
     {
         CinematicIntroView cinematicIntroView = UIViewManager.Instance.FindView<CinematicIntroView>();
-        UIViewLayer theatreLayer = UIViewManager.Instance.GetViewLayerWithView(cinematicIntroView);
+        UIViewLayer introLayer = UIViewManager.Instance.GetViewLayerWithView(cinematicIntroView);
       
 
         ManagerRepository.Get<FTUEManager>().IsRunning = false;
 
         AudioManager.Instance.SetMusic(SingletonAsset<SoundDatabase>.Instance.GameplayMusic, true);
 
-        theatreLayer.gameObject.SetActive(false);
+        introLayer.gameObject.SetActive(false);
 
         ActivateGameplayCameras();
     }

@@ -94,12 +94,12 @@ public class NormalLevelFlow : LevelFlowBase
                 // Hot streak progress counts only the first completion of a level.
                 if (session.FirstTimeCompleted)
                     HotStreakManager.IncreaseProgress(session.Level.HumanNumber);
-                int levelProgress = session.Level.Index;
+                int levelIndex = session.Level.Index;
                 // Needs at least two scores, so being the only scorer on a level never counts as a
                 // highscore.
-                if (LeaderboardManager.Instance.GetNumberOfScores(levelProgress) >= 2 && LeaderboardManager.Instance.GetPlacement(levelProgress) == 1)
+                if (LeaderboardManager.Instance.GetNumberOfScores(levelIndex) >= 2 && LeaderboardManager.Instance.GetPlacement(levelIndex) == 1)
 #pragma warning disable CS0612
-                    GameEventManager.Instance.Emit(GameEventType.HighscoreInLevel, levelProgress);
+                    GameEventManager.Instance.Emit(GameEventType.HighscoreInLevel, levelIndex);
 #pragma warning restore CS0612
             }, 
             true,

@@ -143,7 +143,7 @@ public class UIViewManager
         view.transform.SetParent(layer.transform, false);
         layer.View = view;
         layers.Add(layer);
-        Trace();
+        UpdateDebugData();
         Debug.Log("[view] " + view.GetType().Name + " shown");
         return layer;
     }
@@ -175,7 +175,7 @@ public class UIViewManager
         var layer = GetViewLayerWithView(view);
         layers.Remove(layer);
         UnityEngine.Object.Destroy(layer != null ? layer.gameObject : view.gameObject);
-        Trace();
+        UpdateDebugData();
         Debug.Log("[view] " + view.GetType().Name + " closed (" + (result ?? "null") + ")");
     }
 
@@ -220,7 +220,7 @@ public class UIViewManager
         yield return FiberHelper.Wait(delay + defaultFadeDuration);
     }
 
-    private void Trace()
+    private void UpdateDebugData()
     {
         NinjaUIDebugData.DebugData = new Hashtable { { "Views", layers.Select(l => l.View.GetType().Name).ToList() } };
     }
