@@ -71,7 +71,7 @@ public class BossNermalTheatreScene : BossTheatreScene
             yield return null;
         }
 
-        yield return game.Resolveboard(true);
+        yield return game.ResolveBoard(true);
     }
 
     private IEnumerator RemovePiece(GameLogic game, Tile tile, float delay, System.Action startedFalling)
@@ -100,14 +100,14 @@ public class BossNermalTheatreScene : BossTheatreScene
         var totalRotation = moveLeft ? 860f : -860f;
         var sourcePosition = piece.transform.position;
         var targetPosition = piece.transform.position + (moveLeft ? Vector3.left : Vector3.right) * 200f;
-        var totalfallDistance = 800f;
+        var totalFallDistance = 800f;
         yield return FiberAnimation.Animate(1.2f,
             (t) =>
             {
                 // The sine runs from pi/2 to 0, so the fall starts slow and reaches 800 units down
                 // at t = 1. Over 1.2 s the piece also drifts 200 units sideways and turns ±860
                 // degrees.
-                var currentFall = (Mathf.Sin(Mathf.Lerp(Mathf.PI / 2f, 0f, Mathf.Pow(t, 1.2f))) - 1) * totalfallDistance;
+                var currentFall = (Mathf.Sin(Mathf.Lerp(Mathf.PI / 2f, 0f, Mathf.Pow(t, 1.2f))) - 1) * totalFallDistance;
                 piece.transform.position = FiberAnimation.LerpNoClamp(sourcePosition, targetPosition, t) + Vector3.up * currentFall;
                 piece.transform.localRotation = Quaternion.Euler(0, 0, totalRotation * t);
 

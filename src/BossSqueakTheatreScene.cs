@@ -99,11 +99,11 @@ public class BossSqueakTheatreScene : BossTheatreScene
     private IEnumerator MoveTrapToTile(Transform startPoint, Tile targetTile)
     {
         var trappedSprite = targetTile.TrappedSprite;
-        var orignalScale = trappedSprite.transform.localScale;
+        var originalScale = trappedSprite.transform.localScale;
 
         yield return FiberAnimation.ScaleTransform(trappedSprite.transform,
                                                     Vector3.zero,
-                                                    orignalScale,
+                                                    originalScale,
                                                     bagAppearCurve,
                                                     1f/2f);
     }

@@ -24,7 +24,7 @@ public abstract class BossTheatreScene : TheatreScene
         // Must be set before the actors are built, because each BossController is initialized with
         // it.
         bossRunner = gameLogic.BossRunner;
-        InitalizeBossActors();
+        InitializeBossActors();
 
         bossRunner.OnBossProgressChanged += OnBossProgressChanged;
     }
@@ -41,7 +41,7 @@ public abstract class BossTheatreScene : TheatreScene
     /// Prefabs without a BossTheatreActor are skipped. The boss controller must be chosen before
     /// its logic is wired and the counter set, since both read GetBossLogic.
     /// </summary>
-    protected virtual void InitalizeBossActors()
+    protected virtual void InitializeBossActors()
     {
         foreach (var actorPrefab in actorsPrefabs)
         {

@@ -39,7 +39,7 @@ public class CinematicIntroView : UIView
 
     private GameObject              cameraAnimationObject;
     private GameObject              cameraObjectSafeArea;
-    private GameObject              cameraObjectWithOutSafeArea;
+    private GameObject              cameraObjectWithoutSafeArea;
 
     private GameObject              gameMenuObject;
     private GameObject              gameViewObject;
@@ -232,7 +232,7 @@ public class CinematicIntroView : UIView
         // Fixed child indices: child 0 is the camera without safe area, child 1 the one with it.
         gameMenuObject = theatreLayer.transform.GetChild(1).gameObject;
         cameraAnimationObject = gameMenuObject.transform.GetChild(0).gameObject;
-        cameraObjectWithOutSafeArea = cameraAnimationObject.transform.GetChild(0).gameObject;
+        cameraObjectWithoutSafeArea = cameraAnimationObject.transform.GetChild(0).gameObject;
         cameraObjectSafeArea = cameraAnimationObject.transform.GetChild(1).gameObject;
     }
 

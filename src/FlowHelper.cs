@@ -155,8 +155,8 @@ public static class FlowHelper
             // NoMoreLivesView may restore lives, so the count is checked again once it closes.
             if (InventoryManager.Instance.Lives <= 0)
             {
-                UIViewManager.UIViewStateGeneric<NoMoreLivesView> noMorLivesView = UIViewManager.Instance.ShowView<NoMoreLivesView>();
-                yield return noMorLivesView.WaitForClose();
+                UIViewManager.UIViewStateGeneric<NoMoreLivesView> noMoreLivesView = UIViewManager.Instance.ShowView<NoMoreLivesView>();
+                yield return noMoreLivesView.WaitForClose();
             }
             if (InventoryManager.Instance.Lives > 0)
             {

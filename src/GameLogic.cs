@@ -130,7 +130,7 @@ public class GameLogic
     /// from the level's refill colours, and completes the session once its points reach the first
     /// star threshold. After the player's move the bosses take their turn.
     /// </summary>
-    public IEnumerator Resolveboard(bool afterBossMove)
+    public IEnumerator ResolveBoard(bool afterBossMove)
     {
         yield return FiberHelper.Wait(FallDuration);
         var cells = Simulation.World.Entities.FindAll(e => e.GetComponent<Cell>() != null).ConvertAll(e => e.GetComponent<BoardPosition>().Position);

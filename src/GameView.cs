@@ -242,7 +242,7 @@ public class GameView : UIView
     /// </summary>
     private IEnumerator ResolveMove()
     {
-        yield return gameLogic.Resolveboard(false);
+        yield return gameLogic.ResolveBoard(false);
         if (Session.State == LevelSession.SessionState.Completed)
         {
             yield return UIViewManager.Instance.ShowView<AftermathView>(parameters).WaitForClose();

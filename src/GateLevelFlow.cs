@@ -63,9 +63,9 @@ public class GateLevelFlow : Flow
         // outcomes take the else branch.
         if (playedSession.State == LevelSession.SessionState.Completed && GateManager.Instance.CurrentGateComplete)
         {
-            UIViewManager.UIViewState gateview = UIViewManager.Instance.ShowView<GateView>(true);
-            yield return gateview.WaitForClose();
-            if (gateview.ClosingResult != null && (GateView.PopupButtons)gateview.ClosingResult == GateView.PopupButtons.Continue)
+            UIViewManager.UIViewState gateView = UIViewManager.Instance.ShowView<GateView>(true);
+            yield return gateView.WaitForClose();
+            if (gateView.ClosingResult != null && (GateView.PopupButtons)gateView.ClosingResult == GateView.PopupButtons.Continue)
             {
                 yield return ShowUnlockViewAndMoveAvatar();
             }

@@ -41,7 +41,7 @@ public class MainMapView : MapView, MapStreamer.IDataProvider
     /// <summary>
     /// Set only while the startup fiber is running and consumed in that fiber's OnExit.
     /// </summary>
-    bool cloudSettingsWasSyncronized;
+    bool cloudSettingsWasSynchronized;
 
     protected override string LevelType
     {
@@ -216,7 +216,7 @@ public class MainMapView : MapView, MapStreamer.IDataProvider
     {
         if (startupSequenceFiber != null && !startupSequenceFiber.IsTerminated)
         {
-            cloudSettingsWasSyncronized = true;
+            cloudSettingsWasSynchronized = true;
         }
     }
 
@@ -287,9 +287,9 @@ public class MainMapView : MapView, MapStreamer.IDataProvider
         mapStreamer.MapDotClicked -= HandleScrollPanelClicked;
         yield return new Fiber.OnExit(delegate
         {
-            if (cloudSettingsWasSyncronized)
+            if (cloudSettingsWasSynchronized)
             {
-                cloudSettingsWasSyncronized = false;
+                cloudSettingsWasSynchronized = false;
                 FocusMapOnFarthestLevel();
             }
 

@@ -40,16 +40,16 @@ public class MapCrate : MonoBehaviour {
 
     public void UpdateUI(bool notTheLatestLevel, int levelHumanNumber)
     {
-        int farthestUnlockedlevel = MainProgressionManager.Instance.GetFarthestUnlockedLevelHumanNumber();
+        int farthestUnlockedLevel = MainProgressionManager.Instance.GetFarthestUnlockedLevelHumanNumber();
         //Substract 1 if we want 'on track' crates in the future
         if (notTheLatestLevel)
         {
-            farthestUnlockedlevel--;
+            farthestUnlockedLevel--;
         }
 
         // Example: crate at level 10 with farthest level 10 is hidden, but with notTheLatestLevel
         // the farthest level counts as 9, so it stays shown and its unlock can be animated.
-        spine.gameObject.SetActive(farthestUnlockedlevel < levelHumanNumber);
+        spine.gameObject.SetActive(farthestUnlockedLevel < levelHumanNumber);
     }
 
     public void Hide()

@@ -120,9 +120,9 @@ public class MapPowerUpDoodad : MonoBehaviour
 		// newly unlocked boosters & referral unlocked boosters are already registered at the unlock level ended events
 		var isUnlocked = false;
 		// One shared pref key covers every booster doodad.
-		bool unlockBooters = SynetroPlayerPrefs.GetBool("MapUnlockedBooster");
+		bool unlockBoosters = SynetroPlayerPrefs.GetBool("MapUnlockedBooster");
 		var playUnlockAnimationInFlow = false;
-		if (unlockBooters)
+		if (unlockBoosters)
 		{
 			isUnlocked = true;
 			playUnlockAnimationInFlow = false;

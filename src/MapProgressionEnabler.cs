@@ -26,9 +26,9 @@ public class MapProgressionEnabler : MonoBehaviour
 
     private void ToggleRoadAnimationComponent()
     { 
-        int farthestUnLockedLevelIndex = MainProgressionManager.Instance.GetFarthestUnlockedLevelIndex();
+        int farthestUnlockedLevelIndex = MainProgressionManager.Instance.GetFarthestUnlockedLevelIndex();
         // Example: with EnableAtDotIndex 5, farthest index 4 keeps it off and index 5 turns it on.
-        bool enableForThisObject = farthestUnLockedLevelIndex >= EnableAtDotIndex;
+        bool enableForThisObject = farthestUnlockedLevelIndex >= EnableAtDotIndex;
         if (component != null)
         {
             component.enabled = enableForThisObject;

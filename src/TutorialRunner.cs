@@ -218,7 +218,7 @@ public class TutorialRunner {
 
             if (CurrentStep.dismissType == TutorialDismissType.TapToContinue) {
                 var waitForTap = true;
-                tutorialStep.TapToDissmissMessage = true;
+                tutorialStep.TapToDismissMessage = true;
                 // The tap callback clears a captured local, so each step gets its own flag and an
                 // old callback cannot release a later step.
                 tutorialStep.MessageDismissedCallback = () => waitForTap = false;

@@ -14,7 +14,7 @@ public class TutorialView : UIView
     public Transform FingerMoveStart { get; set; }
     public Transform FingerMoveFinish { get; set; }
     public bool ShowBouncingFinger { get; set; }
-    public bool TapToDissmissMessage { get; set; }
+    public bool TapToDismissMessage { get; set; }
     public bool CloseOnDismiss { get; set; }
     public MessagePivot MessagePivot { get; set; }
     public Action MessageDismissedCallback { get; set; }
@@ -76,7 +76,7 @@ public class TutorialView : UIView
     speech.Initialize(tutorialStepParameters.SpeechParameters);
     SetMessagePivot(tutorialStepParameters.MessagePivot);
 
-    dismissArea.SetActive(tutorialStepParameters.TapToDissmissMessage);
+    dismissArea.SetActive(tutorialStepParameters.TapToDismissMessage);
 
     finger.gameObject.SetActive(tutorialStepParameters.ShowFinger);
     if (currentStep.FingerMoveStart != null && currentStep.FingerMoveFinish != null)

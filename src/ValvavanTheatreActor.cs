@@ -22,10 +22,10 @@ public class ValvavanTheatreActor : GFTTheatreActor
         base.Intro();
 
         // Allows the separator one second after Intro.
-        FiberCtrl.Pool.Run(WaitToEnableSeparartor(1f), false);
+        FiberCtrl.Pool.Run(WaitToEnableSeparator(1f), false);
     }
 
-    private IEnumerator WaitToEnableSeparartor(float time)
+    private IEnumerator WaitToEnableSeparator(float time)
     {
         yield return FiberHelper.Wait(time);
         allowSkeletonRenderSeparator = true;

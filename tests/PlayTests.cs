@@ -115,7 +115,7 @@ public class PlayTests
 
     private static void Resolve(GameLogic game)
     {
-        var fiber = new Fiber(game.Resolveboard(false), FiberBucket.Manual);
+        var fiber = new Fiber(game.ResolveBoard(false), FiberBucket.Manual);
         while (fiber.Step()) { }
     }
 
