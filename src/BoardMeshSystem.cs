@@ -91,7 +91,7 @@ public class BoardMeshSystem : ECS.System {
 
         // Uses a fixed 100-unit cell and no offset; callers wanting another size or background
         // call CreateEdge directly.
-        CreateEdge(Vector2.one * 100, Vector3.zero, null);
+        CreateEdge(Vector2.one * CameraSystem.SCALE, Vector3.zero, null);
     }
 
     public override void Destroy() {

@@ -401,10 +401,8 @@ public abstract class Boot : BootBase
 	{
 		var metaDataProvider = new ClientMessageMetaDataProvider(userSettingsManager);
 		var attachmentsListener = new AttachmentsListener();
-		var userSupportManager = UserSupportSystem.Initialize(attachmentsListener, facebookClient, oneSignalManager,
+		return UserSupportSystem.Initialize(attachmentsListener, facebookClient, oneSignalManager,
 		metaDataProvider, cloudClient, inAppPurchaseManager);
-
-		return userSupportManager;
 	}
 
 	/// <summary>

@@ -66,8 +66,8 @@ public class CameraSystem : ECS.System {
         var visualMax = LogicToVisual(max);
         // Cell positions are centres, so half a cell is added on each side to get the outer
         // bounds.
-        visualMin -= Vector2.one * SCALE * 0.5f;
-        visualMax += Vector2.one * SCALE * 0.5f;
+        visualMin -= Vector2.one * SCALE_HALF;
+        visualMax += Vector2.one * SCALE_HALF;
 
         // Reset to unit scale first so the measured board size is independent of the previous fit.
         Root.localScale = Vector3.one;
