@@ -13,8 +13,7 @@ public class BoosterTests
     /// Levels 1 and 2 completed, with the items given (JSON members) besides the lives.
     private static string Save(string items, params int[] points)
     {
-        return BootTests.SaveWith("{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": 5, " + items +
-            " } }, \"LevelDatabase.PersistableState\": { \"completedPoints\": { \"Main\": [" + string.Join(",", points) + "] } } }");
+        return MapTests.SaveWithItems("\"Life\": 5, " + items, points);
     }
 
     private static JToken Items(string save)

@@ -10,7 +10,13 @@ public class MapTests
     /// A save folder whose player has the lives and the best points of the levels completed so far.
     private static string Save(int lives, params int[] points)
     {
-        return BootTests.SaveWith("{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { \"Life\": " + lives +
+        return SaveWithItems("\"Life\": " + lives, points);
+    }
+
+    /// A save folder whose player has the items given (JSON members) and the best points of the levels completed so far.
+    internal static string SaveWithItems(string items, params int[] points)
+    {
+        return BootTests.SaveWith("{ \"Synetro.InventoryManager.PersistableState\": { \"items\": { " + items +
             " } }, \"LevelDatabase.PersistableState\": { \"completedPoints\": { \"Main\": [" + string.Join(",", points) + "] } } }");
     }
 
